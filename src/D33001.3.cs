@@ -1,0 +1,784 @@
+namespace TellaLix.DemoBoards.DC2100A
+{
+    using Microsoft.VisualBasic;
+    using Microsoft.VisualBasic.CompilerServices;
+    using Microsoft.VisualBasic.PowerPacks;
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Drawing;
+    using System.Runtime.CompilerServices;
+    using System.Windows.Forms;
+
+    internal partial class D33001 : Form
+    {
+        /// <summary>
+        /// Builds the "kW" frame for the balancer chips. For Write_Balance it is the board address,
+        /// a count digit, the command byte, then one write block per enabled IC. For Execute and
+        /// Suspend, the fixed address byte 0x0A goes in place of the board address.
+        /// </summary>
+        public string LTC3300_Raw_Write(LTC3300.Command command)
+        {
+            string str2;
+            string str = "kW";
+            // Only Write_Balance, Execute and Suspend get an address byte here. Any other command
+            // goes straight from "kW" to the count digit.
+            if (command == LTC3300.Command.Write_Balance)
+            {
+                str = str + this.selectedBoard.ToString("X2");
+            }
+            else if ((command == LTC3300.Command.Execute) | (command == LTC3300.Command.Suspend))
+            {
+                str = str + 10.ToString("X2");
+            }
+            // The count digit starts at 1 and grows by 2 for each enabled IC on the board. So it
+            // is 1, 3 or 5, and it never goes past one hex digit.
+            int num = 1;
+            if (command == LTC3300.Command.Write_Balance)
+            {
+                int index = 0;
+                do
+                {
+                    if (this.LTC3300s[this.selectedBoard, index].Enabled)
+                    {
+                        num += 2;
+                    }
+                    index++;
+                }
+                while (index <= 1);
+            }
+            str = str + num.ToString("X1");
+            // An int-backed enum formatted with "X" gives eight hex digits. Only the last two, the
+            // low byte, go into the frame.
+            str2 = ((Enum) command).ToString("X");
+            str = str + str2.Substring(str2.Length - 2);
+            if (command == LTC3300.Command.Write_Balance)
+            {
+                // The blocks go in from IC index 1 down to 0, so the upper IC's block comes first.
+                // Keep this order in step with how the count digit is read.
+                for (int i = 1; i >= 0; i--)
+                {
+                    if (this.LTC3300s[this.selectedBoard, i].Enabled)
+                    {
+                        str = str + this.LTC3300s[this.selectedBoard, i].Get_Write_Command();
+                    }
+                }
+            }
+            return str;
+        }
+
+        /// <summary>
+        /// Builds the "kR" read frame: board address, the same 1/3/5 count digit as the write
+        /// frame, and the low byte of the command. It has no data blocks.
+        /// </summary>
+        public string LTC3300_Raw_Read(LTC3300.Command command)
+        {
+            string str2;
+            string str = "kR";
+            str = str + this.selectedBoard.ToString("X2");
+            int num = 1;
+            int index = 0;
+            do
+            {
+                if (this.LTC3300s[this.selectedBoard, index].Enabled)
+                {
+                    num += 2;
+                }
+                index++;
+            }
+            while (index <= 1);
+            str = str + num.ToString("X1");
+            str2 = ((Enum) command).ToString("X");
+            return (str + str2.Substring(str2.Length - 2));
+        }
+
+        /// <summary>
+        /// Sends the twelve timed-balance entries of the selected board as one "mW" frame. Each
+        /// entry is four hex digits. Nothing is sent if any cell has a time but no action.
+        /// </summary>
+        public void Timed_Balance_Write()
+        {
+            bool flag = false;
+            string text1 = "mW" + this.selectedBoard.ToString("X2");
+            for (int i = 0; i <= 11; i++) {
+                Cell_Balancer.Balance_Action action = this.Cell_Balancers[this.selectedBoard, i].Get_Write_Action();
+                float time = this.Cell_Balancers[this.selectedBoard, i].Get_Balance_Time();
+                // A nonzero time with no action sets the flag. That cell adds no digits, and the
+                // whole frame is dropped after the loop.
+                if (action == Cell_Balancer.Balance_Action.None && time != 0f) {
+                    flag = true;
+                }
+                else {
+                    // The time is sent in quarter units. For example, 2.5 gives 10, which is
+                    // "000A". Math.Round rounds halves to even, so 0.125 gives 0 and 0.375 gives
+                    // 2. The checked cast throws OverflowException on times too large for an int.
+                    int num2 = checked ((int) Math.Round( (double) ((float) (time / 0.25f))));
+                    if (time != 0f && action == Cell_Balancer.Balance_Action.Discharge) {
+                        // Bit 15 marks discharge. A 2.5 discharge is sent as 0x800A. A zero time
+                        // never gets this bit, whatever the action. Times of 0x8000 quarters or
+                        // more run past four digits or clash with this bit.
+                        num2 = checked (num2 + 0x8000);
+                    }
+                    text1 = text1 + num2.ToString("X4");
+                }
+            }
+            if (flag) {
+                Interaction.MsgBox("A Timed Balance Value Must be Assigned to Charge or Discharge.", MsgBoxStyle.OkOnly, null);
+            }
+            else {
+                this.txtBulkDataWrite.Text = text1;
+                this.writeReadManager();
+            }
+        }
+
+        /// <summary>
+        /// Queues up to five commands for the timer to send, one per tick. An empty argument leaves
+        /// that slot as it is and does not clear it.
+        /// </summary>
+        private void sendReadableCommands(int interval, string com1 = "", string com2 = "", string com3 = "", string com4 = "", string com5 = "")
+        {
+            if (Operators.CompareString(com1, "", false) != 0)
+            {
+                this.waitingCommands[0] = com1;
+            }
+            if (Operators.CompareString(com2, "", false) != 0)
+            {
+                this.waitingCommands[1] = com2;
+            }
+            if (Operators.CompareString(com3, "", false) != 0)
+            {
+                this.waitingCommands[2] = com3;
+            }
+            if (Operators.CompareString(com4, "", false) != 0)
+            {
+                this.waitingCommands[3] = com4;
+            }
+            if (Operators.CompareString(com5, "", false) != 0)
+            {
+                this.waitingCommands[4] = com5;
+            }
+            this.sendCommandTimer.Interval = interval;
+            this.sendCommandTimer.Enabled = true;
+            this.sendCommandTimer.Start();
+        }
+        /// <summary>
+        /// Each tick sends only the first non-empty slot, clears it and stops. The timer stops
+        /// itself only after it sends slot index 4. If slot 4 stays empty, it keeps ticking with
+        /// nothing to send.
+        /// </summary>
+        private void sendCommandTimer_Tick(object sender, EventArgs e)
+        {
+            for (int i = 0; i <= 4; i++)
+            {
+                if (Operators.CompareString(this.waitingCommands[i], "", false) != 0)
+                {
+                    this.txtBulkDataWrite.Text = this.waitingCommands[i];
+                    this.writeReadManager();
+                    this.waitingCommands[i] = "";
+                    if (i == 4)
+                    {
+                        this.sendCommandTimer.Stop();
+                        this.sendCommandTimer.Enabled = false;
+                    }
+                    break;
+                }
+            }
+        }
+        private void Balance_Control_Manual_Write_Command_Button_Click(object sender, EventArgs e)
+        {
+            LTC3300.Command command = LTC3300.Command.Write_Balance;
+            // The three text boxes show bits 2, 1 and 0 of the command code.
+            this.LTC3300_Command_Bit2_TextBox.Text = (((int) command >> 2) & 1).ToString("X1");
+            this.LTC3300_Command_Bit1_TextBox.Text = (((int) command >> 1) & 1).ToString("X1");
+            this.LTC3300_Command_Bit0_TextBox.Text = (((int) command >> 0) & 1).ToString("X1");
+            this.txtBulkDataWrite.Text = this.LTC3300_Raw_Write(command);
+            this.writeReadManager();
+            // Marks every cell's action as written, so a board change does not prompt about it
+            // again.
+            for (int i = 0; i <= 11; i++) {
+                this.Cell_Balancers [this.selectedBoard, i].Write_Action_Set();
+            }
+        }
+        /// <summary>
+        /// Execute is refused while any board has OV or UV set. The popup only opens if it is not
+        /// already showing.
+        /// </summary>
+        private void Balance_Control_Manual_Execute_Button_Click(object sender, EventArgs e)
+        {
+            int num = 0;
+            LTC3300.Command command;
+            if (!this.Get_SystemOVorUV(ref num))
+            {
+                command = LTC3300.Command.Execute;
+                this.LTC3300_Command_Bit2_TextBox.Text = (((int) command >> 2) & 1).ToString("X1");
+                this.LTC3300_Command_Bit1_TextBox.Text = (((int) command >> 1) & 1).ToString("X1");
+                this.LTC3300_Command_Bit0_TextBox.Text = (((int) command >> 0) & 1).ToString("X1");
+                this.txtBulkDataWrite.Text = this.LTC3300_Raw_Write(command);
+                this.writeReadManager();
+                this.isBalancing = true;
+                this.readAllData();
+            }
+            else if (!My.MyProject.Forms.OVorUVPopup.Visible)
+            {
+                My.MyProject.Forms.OVorUVPopup.Set_Text("Balancing", this.Get_OVUV_Condition_String(num), num, false);
+                My.MyProject.Forms.OVorUVPopup.Show();
+            }
+        }
+        private void Balance_Control_Manual_Suspend_Button_Click(object sender, EventArgs e)
+        {
+            this.suspend();
+            this.readAllData();
+        }
+        /// <summary>
+        /// The fixed bits 0,1,0 are shown for Read_Balance here, not worked out from the enum.
+        /// </summary>
+        private void Balance_Control_Manual_Read_Command_Button_Click(object sender, EventArgs e)
+        {
+            this.LTC3300_Command_Bit2_TextBox.Text = "0";
+            this.LTC3300_Command_Bit1_TextBox.Text = "1";
+            this.LTC3300_Command_Bit0_TextBox.Text = "0";
+            this.txtBulkDataWrite.Text = this.LTC3300_Raw_Read(LTC3300.Command.Read_Balance);
+            this.writeReadManager();
+        }
+        /// <summary>
+        /// The fixed bits 1,0,0 are shown for Read_Status.
+        /// </summary>
+        private void Balance_Control_Manual_Read_Status_Button_Click(object sender, EventArgs e)
+        {
+            this.LTC3300_Command_Bit2_TextBox.Text = "1";
+            this.LTC3300_Command_Bit1_TextBox.Text = "0";
+            this.LTC3300_Command_Bit0_TextBox.Text = "0";
+            this.txtBulkDataWrite.Text = this.LTC3300_Raw_Read(LTC3300.Command.Read_Status);
+            this.writeReadManager();
+        }
+        public void Balance_Action_RadioButton_CheckedChanged(object sender, EventArgs e)
+        {
+            // The cell number taken from the control name picks which IC's write command is
+            // rebuilt.
+            int cell_num = this.Get_Cell_Number_From_String(((RadioButton) sender).Name);
+            int index = this.Get_IC_From_Cell_Number(cell_num);
+            this.LTC3300s[this.selectedBoard, index].Update_Write_Command_GUI();
+        }
+        /// <summary>
+        /// Checking one mode box unchecks the other one. The other box's handler sets this box to
+        /// the state it already has, so CheckedChanged does not fire again and there is no loop.
+        /// </summary>
+        private void Balance_Control_Timed_CheckBox_CheckedChanged(object sender, EventArgs e)
+        {
+            if (this.Balance_Control_Timed_CheckBox.Checked)
+            {
+                this.Balance_Control_Manual_CheckBox.Checked = false;
+                this.Balance_Control_Next_Stop_Label.Enabled = true;
+                this.Balance_Control_Time_Remaining_Label.Enabled = true;
+                this.Balance_Control_Timed_Write_Button.Enabled = true;
+                this.Balance_Control_Timed_StartStop_Button.Enabled = true;
+                this.Balance_Control_Timed_Reset_Button.Enabled = true;
+            }
+            else
+            {
+                this.Balance_Control_Manual_CheckBox.Checked = true;
+                this.Balance_Control_Next_Stop_Label.Enabled = false;
+                this.Balance_Control_Time_Remaining_Label.Enabled = false;
+                this.Balance_Control_Timed_Write_Button.Enabled = false;
+                this.Balance_Control_Timed_StartStop_Button.Enabled = false;
+                this.Balance_Control_Timed_Reset_Button.Enabled = false;
+            }
+            // Cells that are not present are always disabled, in either mode.
+            for (int i = 0; i <= 11; i++)
+            {
+                if (this.cellPresent[this.selectedBoard, i])
+                {
+                    this.Cell_Balancers[this.selectedBoard, i].Enable(this.Balance_Control_Timed_CheckBox.Checked);
+                }
+                else
+                {
+                    this.Cell_Balancers[this.selectedBoard, i].Disable();
+                }
+            }
+            // The "mR" read is added to any text already in the write box, and is not put in its
+            // place.
+            TextBox box = this.txtBulkDataWrite;
+            box.Text = box.Text + "mR" + this.selectedBoard.ToString("X2");
+            this.writeReadManager();
+        }
+        private void Balance_Control_Manual_CheckBox_CheckedChanged(object sender, EventArgs e)
+        {
+            if (this.Balance_Control_Manual_CheckBox.Checked)
+            {
+                this.Balance_Control_Timed_CheckBox.Checked = false;
+                this.LTC3300_Command_Command_Label.Enabled = true;
+                this.LTC3300_Command_Parity_Label.Enabled = true;
+                this.LTC3300_Command_Bit2_TextBox.Enabled = true;
+                this.LTC3300_Command_Bit2_TextBox.Text = "";
+                this.LTC3300_Command_Bit1_TextBox.Enabled = true;
+                this.LTC3300_Command_Bit1_TextBox.Text = "";
+                this.LTC3300_Command_Bit0_TextBox.Enabled = true;
+                this.LTC3300_Command_Bit0_TextBox.Text = "";
+                this.Balance_Control_Manual_Write_Command_Button.Enabled = true;
+                this.Balance_Control_Manual_Execute_Button.Enabled = true;
+                this.Balance_Control_Manual_Suspend_Button.Enabled = true;
+                this.Balance_Control_Manual_Read_Command_Button.Enabled = true;
+                this.Balance_Control_Manual_Read_Status_Button.Enabled = true;
+            }
+            else
+            {
+                this.Balance_Control_Timed_CheckBox.Checked = true;
+                this.LTC3300_Command_Command_Label.Enabled = false;
+                this.LTC3300_Command_Parity_Label.Enabled = false;
+                this.LTC3300_Command_Bit2_TextBox.Enabled = false;
+                this.LTC3300_Command_Bit2_TextBox.Text = "";
+                this.LTC3300_Command_Bit1_TextBox.Enabled = false;
+                this.LTC3300_Command_Bit1_TextBox.Text = "";
+                this.LTC3300_Command_Bit0_TextBox.Enabled = false;
+                this.LTC3300_Command_Bit0_TextBox.Text = "";
+                this.Balance_Control_Manual_Write_Command_Button.Enabled = false;
+                this.Balance_Control_Manual_Execute_Button.Enabled = false;
+                this.Balance_Control_Manual_Suspend_Button.Enabled = false;
+                this.Balance_Control_Manual_Read_Command_Button.Enabled = false;
+                this.Balance_Control_Manual_Read_Status_Button.Enabled = false;
+            }
+        }
+        /// <summary>
+        /// Names that give 12 or more are ignored, because there are only cells 0 to 11.
+        /// </summary>
+        private void Balance_Timer_TextBox_LostFocus(object sender, EventArgs e)
+        {
+            int num = this.Get_Cell_Number_From_String(((TextBox) sender).Name);
+            if (num < 12)
+            {
+                this.Cell_Balancers[this.selectedBoard, num].Balance_Time_Changed();
+            }
+        }
+        
+        private void Balance_Timer_EnterPress(object sender, KeyPressEventArgs e)
+        {
+            // Character 13 is Enter. Moving focus to NoteLabel ends editing the same way leaving
+            // the box does.
+            if (e.KeyChar == Convert.ToChar(13))
+            {
+                this.Balance_Timer_TextBox_LostFocus(RuntimeHelpers.GetObjectValue(sender), e);
+                this.NoteLabel.Focus();
+            }
+        }
+        private void Balance_Timer_MouseUp(object sender, MouseEventArgs e)
+        {
+            TextBox box = (TextBox)sender;
+            // Selecting a lone "0" lets the next keystroke replace it.
+            if (Operators.CompareString(box.Text, "0", false) == 0)
+            {
+                box.SelectAll();
+            }
+        }
+
+        private void Balance_Control_Timed_Write_Button_Click(object sender, EventArgs e)
+        {
+            this.Timed_Balance_Write();
+        }
+        /// <summary>
+        /// The same OV/UV check as manual execute applies before a timed start. Stop is always
+        /// allowed.
+        /// </summary>
+        private void Balance_Control_Timed_StartStop_Button_Click(object sender, EventArgs e)
+        {
+            int num = 0;
+            if (!this.isTimedBalancing)
+            {
+                if (!this.Get_SystemOVorUV(ref num))
+                {
+                    this.startBalancing();
+                }
+                else if (!My.MyProject.Forms.OVorUVPopup.Visible)
+                {
+                    My.MyProject.Forms.OVorUVPopup.Set_Text("Balancing", this.Get_OVUV_Condition_String(num), num, false);
+                    My.MyProject.Forms.OVorUVPopup.Show();
+                }
+            }
+            else
+            {
+                this.stopBalancing(true, false);
+            }
+        }
+        private void Balance_Control_Timed_Reset_Button_Click(object sender, EventArgs e)
+        {
+            this.stopBalancing(true, true);
+        }
+    
+        /// <summary>
+        /// readAllData runs before isBalancing is cleared, so the refresh still sees balancing as
+        /// on.
+        /// </summary>
+        public void suspend()
+        {
+            LTC3300.Command command = LTC3300.Command.Suspend;
+            this.LTC3300_Command_Bit2_TextBox.Text = (((int) command >> 2) & 1).ToString("X1");
+            this.LTC3300_Command_Bit1_TextBox.Text = (((int) command >> 1) & 1).ToString("X1");
+            this.LTC3300_Command_Bit0_TextBox.Text = (((int) command >> 0) & 1).ToString("X1");
+            this.txtBulkDataWrite.Text = this.LTC3300_Raw_Write(command);
+            this.writeReadManager();
+            this.readAllData();
+            this.isBalancing = false;
+        }
+
+        /// <summary>
+        /// The timed settings are written before "mB" starts balancing. Controls that could change
+        /// the run stay locked until stopBalancing.
+        /// </summary>
+        public void startBalancing()
+        {
+            this.Timed_Balance_Write();
+            this.txtBulkDataWrite.Text = "mB" + this.selectedBoard.ToString("X2");
+            this.writeReadManager();
+            My.MyProject.Forms.CapBoardPopup.balStopBtn.Enabled = true;
+            My.MyProject.Forms.CapBoardPopup.balStartBtn.Enabled = false;
+            this.isVMatching = My.MyProject.Forms.CapBoardPopup.VMBox.Checked;
+            this.Balance_Control_Timed_Write_Button.Enabled = false;
+            this.Balance_Control_Timed_StartStop_Button.Text = "Stop";
+            this.Balance_Control_Timed_Reset_Button.Enabled = false;
+            this.ButtonRV.Enabled = false;
+            this.vMaxBox.Enabled = false;
+            this.vMinBox.Enabled = false;
+            this.isTimedBalancing = true;
+            this.isBalancing = true;
+        }
+
+        /// <summary>
+        /// With reset set, "mE" is sent; without it, "mS" is sent. Either way the same local state
+        /// is cleared and the controls are unlocked.
+        /// </summary>
+        public void stopBalancing(bool priorityStop, bool reset)
+        {
+            if (!reset)
+            {
+                this.txtBulkDataWrite.Text = "mS" + this.selectedBoard.ToString("X2");
+                this.writeReadManager();
+            }
+            else
+            {
+                this.txtBulkDataWrite.Text = "mE" + this.selectedBoard.ToString("X2");
+                this.writeReadManager();
+            }
+            this.isTimedBalancing = false;
+            this.isBalancing = false;
+            My.MyProject.Forms.CapBoardPopup.balStartBtn.Enabled = true;
+            My.MyProject.Forms.CapBoardPopup.balStopBtn.Enabled = false;
+            this.Balance_Control_Timed_StartStop_Button.Text = "Start";
+            this.Balance_Control_Timed_Write_Button.Enabled = true;
+            this.Balance_Control_Timed_Reset_Button.Enabled = true;
+            this.ButtonRV.Enabled = true;
+            this.vMaxBox.Enabled = true;
+            this.vMinBox.Enabled = true;
+            this.readAllData();
+        }
+        private void Enable_BalancingControlsAndIndicators()
+        {
+            for (int i = 0; i <= 11; i++)
+            {
+                if (this.cellPresent[this.selectedBoard, i])
+                {
+                    this.Cell_Balancers[this.selectedBoard, i].Enable(this.Balance_Control_Timed_CheckBox.Checked);
+                }
+                else
+                {
+                    this.Cell_Balancers[this.selectedBoard, i].Disable();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Both update flags are set before "vt" is sent, so the reply is taken as voltage and
+        /// temperature data.
+        /// </summary>
+        private void ButtonRV_Click(object sender, EventArgs e)
+        {
+            this.Voltage_Update_Flag = true;
+            this.Temperature_Update_Flag = true;
+            this.txtBulkDataWrite.Text = "vt";
+            this.writeReadManager();
+        }
+       
+        /// <summary>
+        /// Each cell takes four hex characters, low byte first. For example, "1027" reads as
+        /// 0x2710, which is 10000, or 1.0 V. Only the first twelve entries are filled, whatever
+        /// numBoards is. The string needs at least 48 characters, and a non-hex pair makes
+        /// int.Parse throw.
+        /// </summary>
+        public float[] vReadoutToDecimal(string vreadout)
+        {
+            float[] numArray = new float[checked (12 * this.numBoards + 1)];
+            for (int index = 0; index <= 11; ++index)
+                numArray[index] = (float)((int.Parse(vreadout.Substring(index * 4 + 2, 2), System.Globalization.NumberStyles.AllowHexSpecifier) << 8) + int.Parse(vreadout.Substring(index * 4, 2), System.Globalization.NumberStyles.AllowHexSpecifier)) / 10000f;
+            return numArray;
+        }
+
+        /// <summary>
+        /// While auto-read is on, the manual read button is disabled.
+        /// </summary>
+        private void autoReadBox_CheckedChanged(object sender, EventArgs e)
+        {
+            if (this.autoReadBox.Checked)
+                this.ButtonRV.Enabled = false;
+            else
+                this.ButtonRV.Enabled = true;
+        }
+        /// <summary>
+        /// Scans every board for any OV or UV bit. On return, board_num is the first board with a
+        /// fault, or numBoards when it returns false.
+        /// </summary>
+        private bool Get_SystemOVorUV(ref int board_num)
+        {
+            int num2 = checked(this.numBoards - 1);
+            board_num = 0;
+            while (board_num <= num2)
+            {
+                if ((OV_Flags[board_num] != 0) | (UV_Flags[board_num] != 0))
+                    return true;
+                checked { ++board_num; }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Gives "OV", "UV" or "OV/UV" for the board, or an empty string when neither flag is set.
+        /// </summary>
+        private string Get_OVUV_Condition_String(int board_num)
+        {
+            string str = "";
+            bool flag;
+            if (this.OV_Flags[board_num] != 0)
+            {
+                flag = Operators.CompareString(str, "", false) != 0;
+                    if (flag)
+                        str += "/";
+                str += "OV";
+            }
+            if (this.UV_Flags[board_num] != 0)
+            {
+                flag = Operators.CompareString(str, "", false) != 0;
+                    if (flag)
+                        str += "/";
+                    str += "UV";
+            }
+            return str;
+        }
+        /// <summary>
+        /// Bit n of the OV and UV flag words belongs to cell n+1. UV is checked before OV, so a
+        /// cell with both flags shows the under-voltage icon.
+        /// </summary>
+        private void manageBatteryImages()
+        {
+            PictureBox[] pictureBoxArray = new PictureBox[12]
+      {
+        this.cellpic1,
+        this.cellpic2,
+        this.cellpic3,
+        this.cellpic4,
+        this.cellpic5,
+        this.cellpic6,
+        this.cellpic7,
+        this.cellpic8,
+        this.cellpic9,
+        this.cellpic10,
+        this.cellpic11,
+        this.cellpic12
+      };
+            int num1 = 1;
+            for (int index = 0; index <= 11; index++)
+            {
+                if (!this.cellPresent[this.selectedBoard, index])
+                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.battery_off;
+                else if ((num1 & this.UV_Flags[this.selectedBoard]) == num1)
+                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batteryreddown;
+                else if ((num1 & this.OV_Flags[this.selectedBoard]) == num1)
+                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batteryredup;
+                else if (this.Cell_Balancers[this.selectedBoard, index].Get_Combined_Balance_Action() == Cell_Balancer.Balance_Action.Discharge)
+                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batterybluedownlight;
+                else if (this.Cell_Balancers[this.selectedBoard, index].Get_Combined_Balance_Action() == Cell_Balancer.Balance_Action.Charge)
+                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batteryblueup;
+                else
+                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batterygreen;
+                // Moves the mask on to the next cell's bit.
+                num1 <<= 1;
+            }
+        }
+        
+        /// <summary>
+        /// Adds one tree node for the newest board. Its label uses numBoards as the board number
+        /// and board_address_table[numBoards-1] as its address. Child cells are listed from C12
+        /// down to C1, so child node index 0 is cell 12.
+        /// </summary>
+        private void addNode()
+        {
+            TreeNode[] treeNodeArray1 = new TreeNode[12];
+            TreeNode treeNode1 = new TreeNode("IC2:C12");
+            TreeNode treeNode2 = new TreeNode("IC2:C11");
+            TreeNode treeNode3 = new TreeNode("IC2:C10");
+            TreeNode treeNode4 = new TreeNode("IC2:C9");
+            TreeNode treeNode5 = new TreeNode("IC2:C8");
+            TreeNode treeNode6 = new TreeNode("IC2:C7");
+            TreeNode treeNode7 = new TreeNode("IC1:C6");
+            TreeNode treeNode8 = new TreeNode("IC1:C5");
+            TreeNode treeNode9 = new TreeNode("IC1:C4");
+            TreeNode treeNode10 = new TreeNode("IC1:C3");
+            TreeNode treeNode11 = new TreeNode("IC1:C2");
+            TreeNode treeNode12 = new TreeNode("IC1:C1");
+            treeNode12.ImageIndex = 1;
+            treeNode11.ImageIndex = 1;
+            treeNode10.ImageIndex = 1;
+            treeNode9.ImageIndex = 1;
+            treeNode8.ImageIndex = 1;
+            treeNode7.ImageIndex = 1;
+            treeNode6.ImageIndex = 1;
+            treeNode5.ImageIndex = 1;
+            treeNode4.ImageIndex = 1;
+            treeNode3.ImageIndex = 1;
+            treeNode2.ImageIndex = 1;
+            treeNode1.ImageIndex = 1;
+            treeNode12.SelectedImageIndex = 3;
+            treeNode11.SelectedImageIndex = 3;
+            treeNode10.SelectedImageIndex = 3;
+            treeNode9.SelectedImageIndex = 3;
+            treeNode8.SelectedImageIndex = 3;
+            treeNode7.SelectedImageIndex = 3;
+            treeNode6.SelectedImageIndex = 3;
+            treeNode5.SelectedImageIndex = 3;
+            treeNode4.SelectedImageIndex = 3;
+            treeNode3.SelectedImageIndex = 3;
+            treeNode2.SelectedImageIndex = 3;
+            treeNode1.SelectedImageIndex = 3;
+            treeNodeArray1[0] = treeNode1;
+            treeNodeArray1[1] = treeNode2;
+            treeNodeArray1[2] = treeNode3;
+            treeNodeArray1[3] = treeNode4;
+            treeNodeArray1[4] = treeNode5;
+            treeNodeArray1[5] = treeNode6;
+            treeNodeArray1[6] = treeNode7;
+            treeNodeArray1[7] = treeNode8;
+            treeNodeArray1[8] = treeNode9;
+            treeNodeArray1[9] = treeNode10;
+            treeNodeArray1[10] = treeNode11;
+            treeNodeArray1[11] = treeNode12;
+            TreeNode[] treeNodeArray2 = treeNodeArray1;
+            int index = this.numBoards - 1;
+            TreeNode[] treeNodeArray3 = treeNodeArray2;
+            string[] strArray = new string[5];
+            int arr = 0;
+            strArray[arr] = "Board ";
+            strArray[arr + 1] = Conversions.ToString(this.numBoards);
+            strArray[arr + 2] = " (0x";
+            strArray[arr + 3] = this.board_address_table[index].ToString("X2");
+            strArray[arr + 4] = ")";
+            TreeNode node2_11 = new TreeNode(string.Concat(strArray), treeNodeArray3);
+            node2_11.ImageIndex = 0;
+            node2_11.Tag = (object)"Board";
+            this.TreeView1.Nodes.Add(node2_11);
+        }
+       /// <summary>
+       /// Board nodes carry the tag "Board". The cell value 12 means the whole board is selected
+       /// and not one cell.
+       /// </summary>
+       private void TreeView1_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            int num1;
+            int num2;
+            // A click at an X of AUTO_READ_TIMER_INTERVAL or less keeps the current board and
+            // cell.
+            if (e.X > AUTO_READ_TIMER_INTERVAL)
+            {
+                if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(e.Node.Tag)), "Board", false) == 0)
+                {
+                    num1 = e.Node.Index;
+                    num2 = 12;
+                }
+                else
+                {
+                    num1 = e.Node.Parent.Index;
+                    // Children are listed from C12 down, so node index 0 maps to cell 11 and node
+                    // index 11 maps to cell 0.
+                    num2 = checked(12 - e.Node.Index - 1);
+                }
+            }
+            else
+            {
+                num1 = this.selectedBoard;
+                num2 = this.selectedCell;
+            }
+            // Before leaving the board, settings that were changed but not written can be written
+            // to it. This must happen while selectedBoard still points at the old board.
+            if (num1 != this.selectedBoard)
+            {
+                bool flag = false;
+                for (int index = 0; index <= 1; index++)
+                {
+                    if (!this.LTC3300s[this.selectedBoard, index].Is_Write_Command_Set())
+                        flag = true;
+                }
+                if (this.Balance_Control_Timed_CheckBox.Checked)
+                {
+                    for (int index = 0; index <= 11; index++)
+                    {
+                        if (!this.Cell_Balancers[this.selectedBoard, index].Is_Balance_Time_Set())
+                            flag = true;
+                    }
+                    if (flag && this.popup_board_changed_message("Timed Balance Settings"))
+                    {
+                        this.Timed_Balance_Write();
+                        this.writeReadManager();
+                    }
+                }
+                else if (flag && this.popup_board_changed_message("Manual Balance Settings"))
+                {
+                    this.txtBulkDataWrite.Text = this.LTC3300_Raw_Write(LTC3300.Command.Write_Balance);
+                    this.writeReadManager();
+                    for (int index = 0; index <= 11; index++)
+                        this.Cell_Balancers[this.selectedBoard, index].Write_Action_Set();
+                }
+                if ((My.MyProject.Forms.DataInputPopup.Capacity_Changed | My.MyProject.Forms.DataInputPopup.Currents_Changed) && this.popup_board_changed_message("Calibration Data"))
+                {
+                    if (My.MyProject.Forms.DataInputPopup.Capacity_Changed)
+                        My.MyProject.Forms.DataInputPopup.Cal_Data_Capacity_Write();
+                    if (My.MyProject.Forms.DataInputPopup.Currents_Changed)
+                        My.MyProject.Forms.DataInputPopup.Cal_Data_Currents_Write();
+                }
+                // selectedBoard changes only after the old board's pending data has been handled.
+                this.selectedBoard = num1;
+                this.GUI_Refresh_Selected_Board();
+            }
+            if (num2 != this.selectedCell)
+            {
+                this.selectedCell = num2;
+                this.selectedIC = this.Get_IC_From_Cell_Number(this.selectedCell);
+            }
+            if (e.Button == MouseButtons.Right && Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(e.Node.Tag)), "Board", false) == 0)
+            {
+                // Menu items 0 to 8 get the labels "4Cell Configuration" to "12Cell
+                // Configuration".
+                for (int index = 3; index <= 11; index++)
+                {
+                    ToolStripItem local1 = this.Cell_Present_Context_Menu_Strip.Items[index + 1 - 4];
+                    int num4 = index + 1;
+                    string str = Conversions.ToString(num4) + "Cell Configuration";
+                    local1.Text = str;
+                }
+                ContextMenuStrip contextMenuStrip = this.Cell_Present_Context_Menu_Strip;
+                TreeView treeView = this.TreeView1;
+                int x = 105;
+                Point location = e.Location;
+                int num5 = location.Y - 17;
+                contextMenuStrip.Show(treeView, x, num5);
+            }
+            int num6 = 0;
+            int num7 = checked(this.numBoards - 1);
+            for (int index1 = num6; index1 <= num7; index1++)
+            {
+                for (int index2 = 0; index2 <= 11; index2++)
+                {
+                    // Grid rows run upside down from cell indices: row 0 is cell 12. A whole-board
+                    // selection (cell 12) marks all twelve cells of that board's column.
+                    if (this.selectedBoard == index1 && (index2 == this.selectedCell | this.selectedCell == 12))
+                        this.CellGrid.Rows[checked(11 - index2)].Cells[index1].Selected = true;
+                    else
+                        this.CellGrid.Rows[checked(11 - index2)].Cells[index1].Selected = false;
+                }
+            }
+        }
+    }
+}
