@@ -8,6 +8,7 @@ using TellaLix.DemoBoards.DC2100A.My;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using WinUSBAccess.WinUSBAccess;
+using TellaLix.Common.Communication;
 
 namespace TellaLix.DemoBoards.DC2100A
 {
@@ -249,6 +250,15 @@ namespace TellaLix.DemoBoards.DC2100A
 				Handle_Exception(ex);
 				throw;
 			}
+		}
+
+		private void ComboBox1_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (ComboBox1.SelectedIndex < 0)
+				return;
+			CurrentDevice = LTCDevices.AllDevices[ComboBox1.SelectedIndex];
+			WinUsbDevice.StartDevice(ref CurrentDevice);
+			UpdateDeviceDataBoxes();
 		}
 
 		private void UpdateDeviceDataBoxes()

@@ -254,6 +254,18 @@ namespace TellaLix.DemoBoards.DC2100A
             }
         }
 
+        // Fills the calibration window's grid from the selected board's EEPROM data; row 0 is cell 12.
+        public void GUI_Refresh_Calibration_Data()
+        {
+            DataGridView grid = TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.DataGrid;
+            for (int row = 0; row < Math.Min(grid.Rows.Count, 12); row++)
+            {
+                grid.Rows[row].Cells[(int)Calibration_Column.Capacity].Value = EEPROM_Data[selectedBoard].Capacity[11 - row].ToString("0.000");
+                grid.Rows[row].Cells[(int)Calibration_Column.Charge_Currrent].Value = EEPROM_Data[selectedBoard].Charge_Currents[11 - row].ToString("0.000");
+                grid.Rows[row].Cells[(int)Calibration_Column.Discharge_Currrent].Value = EEPROM_Data[selectedBoard].Discharge_Currents[11 - row].ToString("0.000");
+            }
+        }
+
         private void Reset_Mfg_Data_Button_Click(object sender, EventArgs e)
         {
 
@@ -783,7 +795,7 @@ namespace TellaLix.DemoBoards.DC2100A
         internal struct ReadData
         {
             internal int ReturnCode;
-            internal string ReadText;
+            internal string Data;
             internal string ReadHex;
         }
 

@@ -8,16 +8,111 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Collections.Generic;
 using WinUSBAccess;
 using WinUSBAccess.WinUSBAccess;
 namespace TellaLix.DemoBoards.DC2100A
 {
 	internal partial class D33001 : System.Windows.Forms.Form
 	{
+		public const bool DEBUG = false;
+		public const bool DEBUG_ERRORS = false;
+		public const string LTC_DEVICE_INTERFACE_GUID_STRING = "{5C9B0E7A-3D41-4F6B-9A2E-7E1D0C2B4F83}";
+		public const string PRODUCT_STRING = "DC2100A";
+		public const string MFG_FILE_NAME = "DC2100A_Mfg.txt";
+		public const string ERROR_FILE_NAME = "DC2100A_Errors.txt";
+		public const string DC2100A_MODEL_NUM_DEFAULT = "DC2100A-?";
+		public const string DC2100A_SERIAL_NUM_DEFAULT = "0000000000";
+		public const string APP_FW_STRING_DEFAULT = "0.0.0.0";
+		public const string HELLOSTRING = "Hello DC2100A";
+		public const string DC2100A_IDSTRING = "DC2100A-?,LTC3300-1 Demonstration Board";
+		public const string USB_PARSER_DEFAULT_STRING = "NACK";
+		public const int USB_MAX_PACKET_SIZE = 64;
+		public const int WM_DEVICECHANGE = 0x0219;
+		public const int AUTO_READ_TIMER_INTERVAL = 25;
+		public const int AUTO_READ_COUNTER_PERIOD = 500;
+		public const int MS_PER_SEC = 1000;
+		public const int SEC_PER_HR = 3600;
+		public const int SEC_PER_DAY = 86400;
+		public const int SEC_PER_WK = 604800;
+		public const float VOLTAGE_RESOLUTION = 0.0001f;
+		public const string VOLTAGE_FORMAT = "0.000";
+		public const int TEMPERATURE_MIN = -32768;
+		public const int TEMPERATURE_MAX = 32767;
+		public const int CURRENT_SCALE_FACTOR = 0x100;
+		public const int CURRENT_SCALE_MAX = 0xFF;
+		public const int RemovalTimeout = 5000;
+
+		public int numBoards;
+		public int selectedBoard;
+		public int selectedCell;
+		public int selectedIC;
+		public int[] board_address_table = new int[10];
+		public bool boards_powered;
+		public int[,] Voltages = new int[10, 12];
+		public int[,] Temperatures = new int[10, 12];
+		public bool[,] cellPresent = new bool[10, 12];
+		public int[] OV_Flags = new int[10];
+		public int[] UV_Flags = new int[10];
+		public int[] Passive_Balancers = new int[10];
+		public Timestamp[] voltage_timestamp = new Timestamp[10];
+		public Timestamp[] temperature_timestamp = new Timestamp[10];
+		public Summary_Structure Stack_Summary_Data;
+		public Summary_Structure[] Board_Summary_Data = new Summary_Structure[10];
+		public Board_ID_Data_Structure[] Board_ID_Data = new Board_ID_Data_Structure[10];
+		public EEPROM_Data_Structure[] EEPROM_Data = new EEPROM_Data_Structure[10];
+		public Cell_Balancer[,] Cell_Balancers = new Cell_Balancer[10, 12];
+		public LTC3300[,] LTC3300s = new LTC3300[10, 2];
+		public TextBox[] Voltage_TextBoxes = new TextBox[12];
+		public TextBox[] Temperature_TextBoxes = new TextBox[12];
+		public bool Voltage_Update_Flag;
+		public bool Temperature_Update_Flag;
+		public float vMax;
+		public float vMin;
+		public string lastVoltagesRead = "";
+		public WinUsbDevice.devInfo CurrentDevice = new WinUsbDevice.devInfo(0);
+		public Dictionary<string, int> USB_Parser_Response_Data = new Dictionary<string, int>();
+		public string USB_Parser_Buffer_In = "";
+		public string USB_Parser_Buffer_Out = "";
+		public string USB_Parser_Buffer_Dropped = "";
+		public string[] waitingCommands = new string[] { "", "", "", "", "" };
+		public string fullCommand = "";
+		public bool canSend = true;
+		public int autoReadCounter;
+		public int noteLabelTime;
+		public string filePath = "";
+		public Error_File Error_File;
+		public Mfg_File Mfg_File;
+		public Data_Log Data_Log;
+		public bool Mfg_Enabled;
+		public string Mfg_Model = "";
+		public string Mfg_Cap_Demo = "";
+		public bool Cal_Pending;
+		public bool isBalancing;
+		public bool isTimedBalancing;
+		public bool isVMatching;
+		public bool waitingToBal;
+		public bool waitingToVM;
+		public float Min_Balance_Time_Value;
+		public int Min_Balance_Time_Board;
+		public float Max_Balance_Time_Value;
+		public int Max_Balance_Time_Board;
+		public bool CapBoardPopupPresent;
+		public bool capBoardChg;
+		public bool capBoardDchg;
+		public int vMatch;
+		public int vMatchCounter;
+		public int badMatches;
+		public float[] opDemoRunTimes = new float[4];
+		public float[] recentStackV = new float[5];
+		public int DebugInt;
+		public int DebugInt2;
+
 		private void D33001_Load(System.Object eventSender, System.EventArgs eventArgs)
 		{
 			try
 			{
+				InitializeDisplay();
 				//Catalog any DC2100 boards... with the unique GUID that we created
 				LTCDevices.DeviceInterfaceGUIDvalue = new Guid(LTC_DEVICE_INTERFACE_GUID_STRING);
 				// CatalogDevices returns the number of boards found. The list is filled and the
@@ -44,8 +139,8 @@ namespace TellaLix.DemoBoards.DC2100A
                 // loading.
                 throw;
 			}
-			filePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
-			filePath = filePath.Substring(@"file:\".Length) + Path.DirectorySeparatorChar;
+			filePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+			filePath = filePath + Path.DirectorySeparatorChar;
 			// Expected response length for "O", built from the default model, serial and firmware
 			// string lengths plus fixed fields of 3, 1 and 16 characters. If any default string
 			// changes length, this entry follows it.

@@ -1,0 +1,8 @@
+namespace TellaLix.DemoBoards.DC2100A;
+
+using global::System.Windows.Forms;
+
+internal partial class SaveLogPopup : Form
+{
+	public void sendErrMsg(string message) { }
+}
