@@ -326,10 +326,10 @@ namespace TellaLix.DemoBoards.DC2100A
 				else
 				{
 					if (CurrentDevice.bcdDevice < 4096)
-						DeviceRevTextBox.Text = Convert.ToString(CurrentDevice.bcdDevice, 16).Substring(0, 1) + "." + Convert.ToString(CurrentDevice.bcdDevice).Substring(1, 2);
+						DeviceRevTextBox.Text = Convert.ToString(CurrentDevice.bcdDevice, 16).Substring(0, 1) + "." + Convert.ToString(CurrentDevice.bcdDevice, 16).Substring(1, 2);
 					else
 					{
-						DeviceRevTextBox.Text = Convert.ToString(CurrentDevice.bcdDevice, 16).Substring(0, 2) + "." + Convert.ToString(CurrentDevice.bcdDevice).Substring(2, 2);
+						DeviceRevTextBox.Text = Convert.ToString(CurrentDevice.bcdDevice, 16).Substring(0, 2) + "." + Convert.ToString(CurrentDevice.bcdDevice, 16).Substring(2, 2);
 					}
 				}
 				DeviceRevTextBox.Visible = true;

@@ -642,6 +642,8 @@ namespace TellaLix.DemoBoards.DC2100A
             CheckBox2 = Add(new CheckBox(), lower, "CheckBox2", 5, 112, 200, 20, "Unlock Bulk Write");
             txtBulkDataWrite = Add(new TextBox(), lower, "txtBulkDataWrite", 5, 136, 330, 20);
             BulkWriteButton = Add(new Button(), lower, "BulkWriteButton", 340, 134, 100, 24, "Bulk Write");
+            txtBulkDataWrite.ReadOnly = true;
+            BulkWriteButton.Enabled = false;
             TxtBulkDataRead = Add(new TextBox(), lower, "TxtBulkDataRead", 5, 164, 330, 20);
             BulkReadButton = Add(new Button(), lower, "BulkReadButton", 340, 162, 100, 24, "Bulk Read");
             lstResults = Add(new ListBox(), lower, "lstResults", 450, 5, 400, 180);
