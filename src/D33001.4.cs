@@ -752,10 +752,9 @@ namespace TellaLix.DemoBoards.DC2100A
                 }
             }
 
-            // Intended singular form for a value of one; string.Remove returns a new string, so
-            // units itself is left unchanged here.
+            // A value of one takes the singular unit, e.g. 1 Sec.
             if (value == 1)
-                units.Remove(units.Length - 1, 1);
+                units = units.Remove(units.Length - 1, 1);
 
             return value;
         }
