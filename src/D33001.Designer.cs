@@ -625,6 +625,8 @@ namespace TellaLix.DemoBoards.DC2100A
             Data_Log_Mem_Usage_Label = Add(new Label(), Board_TabPage, "Data_Log_Mem_Usage_Label", 5, 380, 235, 36, "Projected Memory\r\nUsage: 0.00 MB");
             Data_Log_Start_Button = Add(new Button(), Board_TabPage, "Data_Log_Start_Button", 5, 420, 115, 24, "Start");
             Data_Log_Stop_ComboBox = Add(new Button(), Board_TabPage, "Data_Log_Stop_ComboBox", 125, 420, 115, 24, "Stop");
+            foreach (Control control in new Control[] { Data_Log_Interval_TextBox, Data_Log_Interval_ComboBox, Data_Log_Length_TextBox, Data_Log_Length_ComboBox, Data_Log_Start_Button, Data_Log_Stop_ComboBox })
+                control.Enabled = false;
             ComboBox1 = Add(new ComboBox(), lower, "ComboBox1", 5, 5, 400, 21);
             ComboBox1.DropDownStyle = ComboBoxStyle.DropDownList;
             BulkInCheckBox = Add(new CheckBox(), lower, "BulkInCheckBox", 5, 32, 80, 20, "Bulk IN");
