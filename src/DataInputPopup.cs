@@ -14,6 +14,7 @@ internal partial class DataInputPopup : Form
 	public DataInputPopup()
 	{
 		DataGrid.Columns.Add(Cap);
+		DataGrid.AllowUserToAddRows = false;
 	}
 
 	public void Cal_Data_Capacity_Write() { }

@@ -507,11 +507,10 @@ namespace TellaLix
 									{
 										try
 										{
-											if (cellPresent[selectedBoard, j])
+											if (cellPresent[board, j])
 											{
 												// Grid rows run in reverse, so cell 0 is the bottom
-												// row (11 - j). The presence check uses the selected
-												// board's map, not this reply's board.
+												// row (11 - j).
 												CellGrid.Rows[11 - j].Cells[board].Value = (Voltages[board, j] * VOLTAGE_RESOLUTION).ToString(VOLTAGE_FORMAT);
 											}
 											else
