@@ -331,6 +331,7 @@ namespace TellaLix.DemoBoards.DC2100A
             CapBoardBtn = Add(new Button(), upper, "CapBoardBtn", 5, 482, 150, 24, "Graph Data");
             ErrLogBtn = Add(new Button(), upper, "ErrLogBtn", 5, 509, 75, 24, "Error Log");
             Advanced_Button = Add(new Button(), upper, "Advanced_Button", 80, 509, 75, 24, "Advanced");
+            Advanced_Button.Visible = false;
             Add(new Label(), Cells_TabPage, "", 5, 5, 40, 18, "Cell");
             Add(new Label(), Cells_TabPage, "", 75, 5, 55, 18, "Volts");
             Add(new Label(), Cells_TabPage, "", 135, 5, 50, 18, "Temp");
@@ -600,6 +601,7 @@ namespace TellaLix.DemoBoards.DC2100A
             Calibration_Data_Button = Add(new Button(), Board_TabPage, "Calibration_Data_Button", 5, 225, 235, 24, "Calibration Data");
             Write_MfgData_Button = Add(new Button(), Board_TabPage, "Write_MfgData_Button", 260, 5, 235, 24, "Write Mfg Data");
             Reset_Mfg_Data_Button = Add(new Button(), Board_TabPage, "Reset_Mfg_Data_Button", 260, 32, 235, 24, "Reset Mfg Data");
+            Reset_Mfg_Data_Button.Visible = false;
             Enter_Bootloader_Button = Add(new Button(), Board_TabPage, "Enter_Bootloader_Button", 260, 59, 235, 24, "Enter Bootloader");
             Passive_Balancer_Test_IC1_Checkbox = Add(new CheckBox(), Board_TabPage, "Passive_Balancer_Test_IC1_Checkbox", 260, 88, 235, 20, "Passive Balancer Test IC1");
             Passive_Balancer_Test_IC2_Checkbox = Add(new CheckBox(), Board_TabPage, "Passive_Balancer_Test_IC2_Checkbox", 260, 110, 235, 20, "Passive Balancer Test IC2");
