@@ -902,15 +902,12 @@ namespace TellaLix
 									}
 								}
 
-								// These loops also run when reg was rejected or the reply is
-								// incomplete. In those cases ary is still all zeros, or m is
-								// whatever earlier code left in it.
-								for (n = 0; n <= (m - 1); n++)
+								for (n = 0; complete & (n <= (m - 1)); n++)
 								{
 									LTC3300s[board, n].Set_Read_Register((LTC3300.Command)reg, ary[n]);
 								}
 
-								if (board == selectedBoard)
+								if (complete & (board == selectedBoard))
 								{
 									for (n = 0; n <= (m - 1); n++)
 									{
