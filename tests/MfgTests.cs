@@ -115,7 +115,9 @@ public class MfgTests
         CalibrationTests.Edit(grid, 11, 2, "1.6");
         TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.Write_Button.PerformClick();
         Assert.True(rig.Form.Cal_Pending);
-        rig.Reply("g001" + string.Concat(Enumerable.Repeat("1000", 12)));
+        string reply = "g001" + string.Concat(Enumerable.Repeat("1000", 12));
+        rig.Reply(reply.Substring(0, 20));
+        rig.Reply(reply.Substring(20));
         string[] record = Records().Single().Split(',');
         Assert.Equal(new[] { "0000000007", "DC2100A-A", "FALSE" }, record.Take(3));
         Assert.Equal(Enumerable.Repeat("1.275", 12).Concat(Enumerable.Repeat("1.600", 12)), record.Skip(5));

@@ -1105,7 +1105,10 @@ namespace TellaLix
 								// Results are copied into EEPROM_Data only for items 0 and 1, and
 								// only after all of that item's fields parsed. A failure partway
 								// leaves the previous values in place.
-								if (item == 0)
+								if (!complete)
+								{
+								}
+								else if (item == 0)
 								{
 									My.MyProject.Forms.DataInputPopup.Capacity_Changed = false;
 									for (n = 0; n <= 11; n++)
