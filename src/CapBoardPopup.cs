@@ -27,17 +27,6 @@ internal partial class CapBoardPopup : Form
 		InitializeComponent();
 	}
 
-	private static T Add<T>(T control, Control parent, string name, int x, int y, int width, int height, string text = null) where T : Control
-	{
-		control.Name = name;
-		control.Location = new Point(x, y);
-		control.Size = new Size(width, height);
-		if (text != null)
-			control.Text = text;
-		parent.Controls.Add(control);
-		return control;
-	}
-
 	private void InitializeComponent()
 	{
 		SuspendLayout();
@@ -45,26 +34,26 @@ internal partial class CapBoardPopup : Form
 		Name = "CapBoardPopup";
 		Text = "Supercap Demo";
 		StartPosition = FormStartPosition.Manual;
-		Add(new Label(), this, "", 10, 10, 110, 18, "Stack Voltage:");
-		Stack_Voltage_Value_Label = Add(new Label(), this, "Stack_Voltage_Value_Label", 120, 10, 90, 18, "0.0000 V");
-		Add(new Label(), this, "", 10, 32, 110, 18, "Average Voltage:");
-		Average_Voltage_Value_Label = Add(new Label(), this, "Average_Voltage_Value_Label", 120, 32, 90, 18, "0.0000 V");
-		Add(new Label(), this, "", 10, 54, 110, 18, "Time Remaining:");
-		timeRemainLabel = Add(new Label(), this, "timeRemainLabel", 10, 74, 200, 18, "");
-		Add(new Label(), this, "", 10, 96, 110, 18, "Next Stop:");
-		nextStopLabel = Add(new Label(), this, "nextStopLabel", 10, 116, 200, 18, "");
-		Enable_CheckBox = Add(new CheckBox(), this, "Enable_CheckBox", 10, 145, 200, 20, "Enable Updates");
-		ChgBox = Add(new CheckBox(), this, "ChgBox", 10, 170, 200, 20, "Charge");
-		DchgBox = Add(new CheckBox(), this, "DchgBox", 10, 192, 200, 20, "Discharge");
-		VMBox = Add(new CheckBox(), this, "VMBox", 10, 214, 200, 20, "Voltage Matching");
-		balStartBtn = Add(new Button(), this, "balStartBtn", 10, 245, 95, 24, "Start");
-		balStopBtn = Add(new Button(), this, "balStopBtn", 115, 245, 95, 24, "Stop");
+		D33001.Add(new Label(), this, "", 10, 10, 110, 18, "Stack Voltage:");
+		Stack_Voltage_Value_Label = D33001.Add(new Label(), this, "Stack_Voltage_Value_Label", 120, 10, 90, 18, "0.0000 V");
+		D33001.Add(new Label(), this, "", 10, 32, 110, 18, "Average Voltage:");
+		Average_Voltage_Value_Label = D33001.Add(new Label(), this, "Average_Voltage_Value_Label", 120, 32, 90, 18, "0.0000 V");
+		D33001.Add(new Label(), this, "", 10, 54, 110, 18, "Time Remaining:");
+		timeRemainLabel = D33001.Add(new Label(), this, "timeRemainLabel", 10, 74, 200, 18, "");
+		D33001.Add(new Label(), this, "", 10, 96, 110, 18, "Next Stop:");
+		nextStopLabel = D33001.Add(new Label(), this, "nextStopLabel", 10, 116, 200, 18, "");
+		Enable_CheckBox = D33001.Add(new CheckBox(), this, "Enable_CheckBox", 10, 145, 200, 20, "Enable Updates");
+		ChgBox = D33001.Add(new CheckBox(), this, "ChgBox", 10, 170, 200, 20, "Charge");
+		DchgBox = D33001.Add(new CheckBox(), this, "DchgBox", 10, 192, 200, 20, "Discharge");
+		VMBox = D33001.Add(new CheckBox(), this, "VMBox", 10, 214, 200, 20, "Voltage Matching");
+		balStartBtn = D33001.Add(new Button(), this, "balStartBtn", 10, 245, 95, 24, "Start");
+		balStopBtn = D33001.Add(new Button(), this, "balStopBtn", 115, 245, 95, 24, "Stop");
 		balStopBtn.Enabled = false;
-		DataBtn = Add(new Button(), this, "DataBtn", 10, 275, 200, 24, "Calibration Data");
-		Chart1 = Add(new Chart(), this, "Chart1", 225, 5, 530, 410);
-		ScrollBar = Add(new VScrollBar(), this, "ScrollBar", 760, 0, 20, 420);
-		RectangleShape13 = Add(new RectangleShape(), this, "RectangleShape13", 0, 0, 220, 420);
-		RectangleShape1 = Add(new RectangleShape(), this, "RectangleShape1", 0, 0, 780, 420);
+		DataBtn = D33001.Add(new Button(), this, "DataBtn", 10, 275, 200, 24, "Calibration Data");
+		Chart1 = D33001.Add(new Chart(), this, "Chart1", 225, 5, 530, 410);
+		ScrollBar = D33001.Add(new VScrollBar(), this, "ScrollBar", 760, 0, 20, 420);
+		RectangleShape13 = D33001.Add(new RectangleShape(), this, "RectangleShape13", 0, 0, 220, 420);
+		RectangleShape1 = D33001.Add(new RectangleShape(), this, "RectangleShape1", 0, 0, 780, 420);
 		Cell_Signals = new Graphed_Signal_Group(12, Chart1);
 		ChgBox.Click += ChgBox_Click;
 		DchgBox.Click += ChgBox_Click;

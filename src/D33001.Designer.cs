@@ -289,7 +289,8 @@ namespace TellaLix.DemoBoards.DC2100A
             InitializeComponent();
         }
 
-        private static T Add<T>(T control, Control parent, string name, int x, int y, int width, int height, string text = null) where T : Control
+        // Places a control of the plainest layout: every window of the program builds its controls with it.
+        internal static T Add<T>(T control, Control parent, string name, int x, int y, int width, int height, string text = null) where T : Control
         {
             control.Name = name;
             control.Location = new Point(x, y);

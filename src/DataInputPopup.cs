@@ -27,17 +27,6 @@ internal partial class DataInputPopup : Form
 		InitializeComponent();
 	}
 
-	private static T Add<T>(T control, Control parent, string name, int x, int y, int width, int height, string text = null) where T : Control
-	{
-		control.Name = name;
-		control.Location = new Point(x, y);
-		control.Size = new Size(width, height);
-		if (text != null)
-			control.Text = text;
-		parent.Controls.Add(control);
-		return control;
-	}
-
 	private void InitializeComponent()
 	{
 		SuspendLayout();
@@ -47,11 +36,11 @@ internal partial class DataInputPopup : Form
 		FormBorderStyle = FormBorderStyle.FixedSingle;
 		MaximizeBox = false;
 		StartPosition = FormStartPosition.Manual;
-		Add(new Label(), this, "", 5, 8, 60, 18, "Boards:");
-		Board_Count_Label = Add(new Label(), this, "Board_Count_Label", 70, 8, 40, 18, "0");
-		Add(new Label(), this, "", 130, 8, 60, 18, "Selected:");
-		Board_Selected_Number_Label = Add(new Label(), this, "Board_Selected_Number_Label", 195, 8, 40, 18, "N/A");
-		DataGrid = Add(new DataGridView(), this, "DataGrid", 5, 30, 462, 292);
+		D33001.Add(new Label(), this, "", 5, 8, 60, 18, "Boards:");
+		Board_Count_Label = D33001.Add(new Label(), this, "Board_Count_Label", 70, 8, 40, 18, "0");
+		D33001.Add(new Label(), this, "", 130, 8, 60, 18, "Selected:");
+		Board_Selected_Number_Label = D33001.Add(new Label(), this, "Board_Selected_Number_Label", 195, 8, 40, 18, "N/A");
+		DataGrid = D33001.Add(new DataGridView(), this, "DataGrid", 5, 30, 462, 292);
 		DataGrid.AllowUserToAddRows = false;
 		DataGrid.AllowUserToDeleteRows = false;
 		DataGrid.AllowUserToResizeRows = false;
@@ -61,7 +50,7 @@ internal partial class DataInputPopup : Form
 		Charge_Current = new DataGridViewTextBoxColumn { Name = "Charge_Current", HeaderText = "Charge Current (A)", Width = 130, SortMode = DataGridViewColumnSortMode.NotSortable };
 		Discharge_Current = new DataGridViewTextBoxColumn { Name = "Discharge_Current", HeaderText = "Discharge Current (A)", Width = 140, SortMode = DataGridViewColumnSortMode.NotSortable };
 		DataGrid.Columns.AddRange(new DataGridViewColumn[] { Cap, Charge_Current, Discharge_Current });
-		Write_Button = Add(new Button(), this, "Write_Button", 5, 328, 100, 24, "Write");
+		Write_Button = D33001.Add(new Button(), this, "Write_Button", 5, 328, 100, 24, "Write");
 		DataGrid.CellValueChanged += DataGrid_CellValueChanged;
 		Write_Button.Click += Write_Button_Click;
 		FormClosing += DataInputPopup_FormClosing;

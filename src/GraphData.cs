@@ -35,20 +35,9 @@ internal partial class GraphData : Form
 		Signals = new Graphed_Signal_Group(Signal_CheckBoxes.Count, Chart1);
 	}
 
-	private static T Add<T>(T control, Control parent, string name, int x, int y, int width, int height, string text = null) where T : Control
-	{
-		control.Name = name;
-		control.Location = new Point(x, y);
-		control.Size = new Size(width, height);
-		if (text != null)
-			control.Text = text;
-		parent.Controls.Add(control);
-		return control;
-	}
-
 	private CheckBox Add_Signal_CheckBox(string name, int x, int y, string text)
 	{
-		var box = Add(new CheckBox(), this, name, x, y, 85, 20, text);
+		var box = D33001.Add(new CheckBox(), this, name, x, y, 85, 20, text);
 		box.CheckedChanged += Signal_CheckBox_CheckedChanged;
 		Signal_CheckBoxes.Add(box);
 		return box;
@@ -61,23 +50,23 @@ internal partial class GraphData : Form
 		Name = "GraphData";
 		StartPosition = FormStartPosition.Manual;
 		Text = "Graph Data";
-		Add(new Label(), this, "", 10, 12, 50, 18, "Boards:");
-		Board_Count_Label = Add(new Label(), this, "Board_Count_Label", 60, 12, 40, 18, "0");
-		Add(new Label(), this, "", 110, 12, 95, 18, "Selected Board:");
-		Board_Selected_Number_Label = Add(new Label(), this, "Board_Selected_Number_Label", 205, 12, 40, 18, "N/A");
-		Enable_CheckBox = Add(new CheckBox(), this, "Enable_CheckBox", 260, 10, 130, 20, "Read Data");
-		Save_CSV_Button = Add(new Button(), this, "Save_CSV_Button", 400, 8, 100, 24, "Save CSV");
-		Chart1 = Add(new Chart(), this, "Chart1", 5, 45, 600, 575);
-		Add(new Label(), this, "", 615, 45, 75, 18, "Cells");
-		Add(new Label(), this, "", 700, 45, 75, 18, "Temps");
+		D33001.Add(new Label(), this, "", 10, 12, 50, 18, "Boards:");
+		Board_Count_Label = D33001.Add(new Label(), this, "Board_Count_Label", 60, 12, 40, 18, "0");
+		D33001.Add(new Label(), this, "", 110, 12, 95, 18, "Selected Board:");
+		Board_Selected_Number_Label = D33001.Add(new Label(), this, "Board_Selected_Number_Label", 205, 12, 40, 18, "N/A");
+		Enable_CheckBox = D33001.Add(new CheckBox(), this, "Enable_CheckBox", 260, 10, 130, 20, "Read Data");
+		Save_CSV_Button = D33001.Add(new Button(), this, "Save_CSV_Button", 400, 8, 100, 24, "Save CSV");
+		Chart1 = D33001.Add(new Chart(), this, "Chart1", 5, 45, 600, 575);
+		D33001.Add(new Label(), this, "", 615, 45, 75, 18, "Cells");
+		D33001.Add(new Label(), this, "", 700, 45, 75, 18, "Temps");
 		for (int n = 1; n <= 12; n++)
 		{
 			Add_Signal_CheckBox("Cell_" + n.ToString() + "_CheckBox", 615, 44 + n * 22, "Cell " + n.ToString());
 			Add_Signal_CheckBox("Temp_" + n.ToString() + "_CheckBox", 700, 44 + n * 22, "Temp " + n.ToString());
 		}
 
-		Add(new Label(), this, "", 615, 340, 145, 18, "Board Summary");
-		Add(new Label(), this, "", 765, 340, 145, 18, "Stack Summary");
+		D33001.Add(new Label(), this, "", 615, 340, 145, 18, "Board Summary");
+		D33001.Add(new Label(), this, "", 765, 340, 145, 18, "Stack Summary");
 		// in Summary_Signal_SubType order
 		string[] names = { "Sum_Cells", "Ave_Cell", "Max_Cell", "Min_Cell", "Max_Temp", "Min_Temp" };
 		string[] texts = { "Sum", "Average", "Max Cell", "Min Cell", "Max Temp", "Min Temp" };
@@ -87,15 +76,15 @@ internal partial class GraphData : Form
 		for (int n = 0; n <= 5; n++)
 		{
 			Add_Signal_CheckBox("Board_Summary_" + names[n] + "_CheckBox", 615, 362 + n * 24, texts[n]);
-			Add(board_labels[n], this, "Board_Summary_" + label_names[n] + "_Label", 700, 364 + n * 24, 60, 18, "");
+			D33001.Add(board_labels[n], this, "Board_Summary_" + label_names[n] + "_Label", 700, 364 + n * 24, 60, 18, "");
 			Add_Signal_CheckBox("Stack_Summary_" + names[n] + "_CheckBox", 765, 362 + n * 24, texts[n]);
-			Add(stack_labels[n], this, "Stack_Summary_" + label_names[n] + "_Label", 850, 364 + n * 24, 60, 18, "");
+			D33001.Add(stack_labels[n], this, "Stack_Summary_" + label_names[n] + "_Label", 850, 364 + n * 24, 60, 18, "");
 		}
 
-		ScrollBar = Add(new VScrollBar(), this, "ScrollBar", 0, 0, 17, 625);
+		ScrollBar = D33001.Add(new VScrollBar(), this, "ScrollBar", 0, 0, 17, 625);
 		ScrollBar.Dock = DockStyle.Right;
 		// added last, so it lies behind the board labels
-		RectangleShape1 = Add(new RectangleShape(), this, "RectangleShape1", 0, 0, 510, 40);
+		RectangleShape1 = D33001.Add(new RectangleShape(), this, "RectangleShape1", 0, 0, 510, 40);
 		Load += GraphData_Load;
 		FormClosed += GraphData_FormClosed;
 		Save_CSV_Button.Click += Save_CSV_Button_Click;

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using TellaLix.DemoBoards.DC2100A.My;
 using Xunit;
 using Res = TellaLix.DemoBoards.DC2100A.My.Resources.Resources;
 
@@ -102,17 +101,10 @@ public class BalancingTests
     });
 
     [Fact]
-    public void Execute_is_refused_in_ov_uv_and_execute_and_suspend_send_their_commands() => Rig.Run(rig =>
+    public void Execute_and_suspend_send_their_commands() => Rig.Run(rig =>
     {
         Attach(rig);
         var f = rig.Form;
-        rig.Reply("V00001000");
-        rig.Sent();
-        Click(f.Balance_Control_Manual_Execute_Button);
-        Assert.True(MyProject.Forms.OVorUVPopup.Visible);
-        Assert.Equal("", rig.Sent());
-        MyProject.Forms.OVorUVPopup.Close();
-        rig.Reply("V00000000");
         Click(f.Balance_Control_Manual_Execute_Button);
         Assert.Equal("kW0A1AF" + "kR005AA" + "kR005AC" + "vt", SentUntil(rig, "vt"));
         Click(f.Balance_Control_Manual_Suspend_Button);

@@ -160,8 +160,10 @@ public class ReplyTests
 		popup.OK_Button.PerformClick();
 		Assert.False(popup.Visible);
 
+		rig.Sent();
 		f.Balance_Control_Manual_Execute_Button.PerformClick();
 		Assert.False(f.isBalancing);
+		Assert.Equal("", rig.Sent());
 		Assert.Equal("Balancing refused due to OV on board 1.", MyProject.Forms.OVorUVPopup.Message_Label.Text);
 		rig.Reply("V00000000");
 		Assert.Contains(",OVorUV,Board 1 returned from OV/UV,V00000000", ErrorLog());
