@@ -11,8 +11,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
 {
     public enum SeriesChartType { Line }
     public enum AxisType { Primary, Secondary }
-    public enum ChartDashStyle { NotSet, Dash, Solid }
-    public enum AxisEnabled { Auto, True, False }
+    public enum ChartDashStyle { NotSet, Dash }
+    public enum AxisEnabled { Auto, True }
 
     public class DataPoint
     {

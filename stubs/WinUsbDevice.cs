@@ -21,7 +21,6 @@ namespace WinUSBAccess.WinUSBAccess
             public byte bulkInPipe;
             public byte bulkOutPipe;
             public int bulkInPipeSize;
-            public int bulkOutPipeSize;
             public int devicespeed;
             public int bcdUSB;
             public int bcdDevice;
@@ -30,7 +29,7 @@ namespace WinUSBAccess.WinUSBAccess
             public devInfo(int unused)
             {
                 DeviceName = ""; PID = ""; SerialNo = ""; DevicePathName = ""; DeviceProvider = "";
-                bulkInPipe = 0; bulkOutPipe = 0; bulkInPipeSize = 0; bulkOutPipeSize = 0;
+                bulkInPipe = 0; bulkOutPipe = 0; bulkInPipeSize = 0;
                 devicespeed = 0; bcdUSB = 0; bcdDevice = 0;
             }
         }
@@ -50,7 +49,6 @@ namespace WinUSBAccess.WinUSBAccess
             dev.bulkInPipe = 0x81;
             dev.bulkOutPipe = 0x01;
             dev.bulkInPipeSize = 64;
-            dev.bulkOutPipeSize = 64;
             dev.devicespeed = 1;
             dev.bcdUSB = 0x0200;
             dev.bcdDevice = 0x0100;

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -149,8 +148,7 @@ public class BalancingTests
         rig.Reply(reply.Substring(0, 8));
         rig.Reply(reply.Substring(8));
         Assert.Equal("10", Boxes(rig, "LTC3300_Read_Balance_Command_IC1_Cell1_Bit", 2));
-        using var log = new FileStream(Rig.ErrorFile, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
-        Assert.DoesNotContain("LTC3300_CRC", new StreamReader(log).ReadToEnd());
+        Assert.DoesNotContain("LTC3300_CRC", Rig.ErrorLog());
     });
 
     [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -20,12 +19,6 @@ public class ReplyTests
 	// v: cell n at first + 100 n (x 0.0001 V); t: cell n at 20 + n deg C, cell 12 at -10.
 	static string Volts(int board, int first) => "v" + board.ToString("X2") + "00000000" + Words(n => first + 100 * n);
 	static string Temps(int board) => "t" + board.ToString("X2") + "00000000" + Words(n => n == 11 ? -10 : 20 + n);
-
-	static string ErrorLog()
-	{
-		using var stream = new FileStream(Rig.ErrorFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-		return new StreamReader(stream).ReadToEnd();
-	}
 
 	// Raises the tree's NodeMouseClick as the TreeView does for a click on the node's text.
 	static void ClickNode(D33001 form, TreeNode node)
@@ -153,7 +146,7 @@ public class ReplyTests
 		Assert.Same(Res.batteryredup, f.cellpic2.Image);
 		Assert.False(f.isBalancing);
 		Assert.Contains("mS00", rig.Sent());
-		Assert.Contains(",OVorUV,Board 1 OV,V00002000", ErrorLog());
+		Assert.Contains(",OVorUV,Board 1 OV,V00002000", Rig.ErrorLog());
 		var popup = MyProject.Forms.OVorUVPopup;
 		Assert.True(popup.Visible);
 		Assert.Equal("Balancing suspended due to OV on board 1.", popup.Message_Label.Text);
@@ -166,7 +159,7 @@ public class ReplyTests
 		Assert.Equal("", rig.Sent());
 		Assert.Equal("Balancing refused due to OV on board 1.", MyProject.Forms.OVorUVPopup.Message_Label.Text);
 		rig.Reply("V00000000");
-		Assert.Contains(",OVorUV,Board 1 returned from OV/UV,V00000000", ErrorLog());
+		Assert.Contains(",OVorUV,Board 1 returned from OV/UV,V00000000", Rig.ErrorLog());
 	});
 
 	[Fact]
@@ -200,11 +193,11 @@ public class ReplyTests
 	{
 		// D: the model letter after "DC2100A-" is not compared.
 		rig.Reply(D33001.HELLOSTRING + "DC2100A-C,LTC3300-1 Demonstration Board" + D33001.USB_PARSER_DEFAULT_STRING);
-		Assert.DoesNotContain("USB_Parse", ErrorLog());
+		Assert.DoesNotContain("USB_Parse", Rig.ErrorLog());
 		// o, kind 3 (LTC6804 CRC): board 0, command 0x1234, nine bytes.
 		rig.Reply("o0300123401020304050607080A");
 		rig.Reply("NACX");
-		string log = ErrorLog();
+		string log = Rig.ErrorLog();
 		Assert.Contains(",LTC6804_CRC,Board 1, Command: 1234, Bytes: 01, 02, 03, 04, 05, 06, 07, 08, 0A, ,", log);
 		Assert.Contains(",USB_Parse,Unrecognized response received from DC2100A,NACX", log);
 	});

@@ -65,6 +65,13 @@ sealed class Rig : IDisposable
     public static string ProgramFolder => Path.GetDirectoryName(typeof(D33001).Assembly.Location);
     public static string ErrorFile => Path.Combine(ProgramFolder, D33001.ERROR_FILE_NAME);
 
+    // The error file as it stands, read beside the program that keeps it open.
+    public static string ErrorLog()
+    {
+        using var stream = new FileStream(ErrorFile, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
+        return new StreamReader(stream).ReadToEnd();
+    }
+
     public static void Plug(string path)
     {
         Directory.CreateDirectory(path);
