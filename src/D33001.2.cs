@@ -256,9 +256,13 @@ namespace TellaLix.DemoBoards.DC2100A
 		{
 			if (ComboBox1.SelectedIndex < 0)
 				return;
+			// Another board chosen is started over with, as an arrival is.
+			bool otherBoard = ComboBox1.SelectedIndex != LTCDevices.IndexOfDevinfo(CurrentDevice);
 			CurrentDevice = LTCDevices.AllDevices[ComboBox1.SelectedIndex];
 			WinUsbDevice.StartDevice(ref CurrentDevice);
 			UpdateDeviceDataBoxes();
+			if (otherBoard)
+				System_Init(true);
 		}
 
 		private void UpdateDeviceDataBoxes()

@@ -115,9 +115,8 @@ namespace TellaLix.DemoBoards.DC2100A
 				InitializeDisplay();
 				//Catalog any DC2100 boards... with the unique GUID that we created
 				LTCDevices.DeviceInterfaceGUIDvalue = new Guid(LTC_DEVICE_INTERFACE_GUID_STRING);
-				// CatalogDevices returns the number of boards found. The list is filled and the
-				// first entry selected only when at least one board exists, because setting
-				// SelectedIndex to 0 on an empty list throws.
+				// CatalogDevices returns the number of boards found. The list holds entry N of the
+				// catalog at index N; the first entry is selected below, once the balancers exist.
 				if (LTCDevices.CatalogDevices() > 0)
 				{
 					
@@ -125,7 +124,6 @@ namespace TellaLix.DemoBoards.DC2100A
 					{
 						ComboBox1.Items.Add("" + LTCDevices.AllDevices[i].DeviceName + ", PID = " + LTCDevices.AllDevices[i].PID + ", S/N = " + LTCDevices.AllDevices[i].SerialNo + "");
 					}
-					ComboBox1.SelectedIndex = 0;
 				}
                 //Register to receive notifications if a DC2100A device is Added or Removed
                 LTCDevices.RegisterForDeviceNotifications(this.Handle);
@@ -337,8 +335,6 @@ namespace TellaLix.DemoBoards.DC2100A
 			// for a connected board or for none.
 			if (!(LTCDevices.AllDevices.Count == 0))
 			{
-				LTCDevices.AddtoCatalog(CurrentDevice, 0);
-				ComboBox1.Items.Add("" + LTCDevices.AllDevices[0].DeviceName + ", PID = " + LTCDevices.AllDevices[0].PID + ", S/N = " + LTCDevices.AllDevices[0].SerialNo + "");
                 lstResults.Items.Add("A device has arrived.");
                 ComboBox1.SelectedIndex = 0;
                 NoteLabel.Text = "A device has arrived.";

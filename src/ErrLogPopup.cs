@@ -6,7 +6,8 @@ using global::System.IO;
 using global::System.Windows.Forms;
 
 /// <summary>
-/// The error log window: each time it is shown it reads the error file anew, up to its newest line.
+/// The error log window: each time it is shown or brought forward it reads the error file anew, up to
+/// its newest line.
 /// </summary>
 internal partial class ErrLogPopup : Form
 {
@@ -25,6 +26,13 @@ internal partial class ErrLogPopup : Form
 		Error_Log_TextBox = new TextBox { Name = "Error_Log_TextBox", Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false };
 		Controls.Add(Error_Log_TextBox);
 		VisibleChanged += ErrLogPopup_VisibleChanged;
+	}
+
+	// ErrLogBtn_Click brings the open window forward with Select().
+	protected override void Select(bool directed, bool forward)
+	{
+		base.Select(directed, forward);
+		ErrLogPopup_VisibleChanged(this, EventArgs.Empty);
 	}
 
 	private void ErrLogPopup_VisibleChanged(object sender, EventArgs e)

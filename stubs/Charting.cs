@@ -90,6 +90,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
             for (int i = 0; i < Series.Count; i++)
             {
                 var s = Series[i];
+                if (s.Points.Count == 0) continue;
                 var mine = Series.Where(o => o.YAxisType == s.YAxisType).SelectMany(o => o.Points).ToList();
                 double y0 = mine.Min(p => p.YValue), y1 = Math.Max(mine.Max(p => p.YValue), y0 + 1e-6);
                 var points = s.Points.Select(p => new PointF(

@@ -223,5 +223,8 @@ public class BalancingTests
         Assert.Equal("0.00 s", f.Balance_Control_Next_Stop_Value_Label.Text);
         Assert.Equal("Start", f.Balance_Control_Timed_StartStop_Button.Text);
         Assert.Contains("mE00", rig.Sent());
+        // 239 quarter seconds: the seconds are cut, not rounded up to 60.
+        rig.Reply(M(Zeros(12), "00EF", "0000"));
+        Assert.Equal("0:00:59 Total", f.Balance_Control_Time_Remaining_Value_Label.Text);
     });
 }

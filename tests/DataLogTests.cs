@@ -106,5 +106,5 @@ public class DataLogTests
         string got = "";
         Assert.Equal(value, rig.Form.Get_Time_From_Seconds(ref seconds, ref got));
         Assert.Equal((value, units), (seconds, got));
-    }, board: false);
+    }, boards: 0);
 }

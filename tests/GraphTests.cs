@@ -69,6 +69,22 @@ public class GraphTests
     });
 
     [Fact]
+    public void A_temperature_checked_beside_plotted_cells_is_drawn_once_it_has_samples() => Rig.Run(rig =>
+    {
+        GraphData graph = Open(rig, 1);
+        Box(graph, "Cell_1").Checked = true;
+        rig.Reply(Reading('v', TicksPerSec, c => 36000));
+        rig.Reply(Reading('t', TicksPerSec, c => 25));
+        Box(graph, "Temp_1").Checked = true;
+        Box(graph, "Board_Summary_Max_Temp").Checked = true;
+        rig.Pump(100);
+        rig.Reply(Reading('v', 2 * TicksPerSec, c => 36000));
+        rig.Reply(Reading('t', 2 * TicksPerSec, c => 26 + c));
+        Assert.Equal(26, graph.Chart1.Series["Temp 1"].Points.Single().YValue);
+        Assert.Equal(37, graph.Chart1.Series["Summary Board 1 Max Temp"].Points.Single().YValue);
+    });
+
+    [Fact]
     public void Boxes_add_and_remove_signals_and_detach_clears_them() => Rig.Run(rig =>
     {
         GraphData graph = Open(rig, 1);

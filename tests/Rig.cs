@@ -21,7 +21,7 @@ sealed class Rig : IDisposable
     static Thread thread;
 
     // Runs a test body on the one UI thread that every window of every test lives on.
-    public static void Run(Action<Rig> body, bool board = true)
+    public static void Run(Action<Rig> body, int boards = 1)
     {
         if (thread == null)
         {
@@ -35,7 +35,7 @@ sealed class Rig : IDisposable
         {
             try
             {
-                using var rig = new Rig(board);
+                using var rig = new Rig(boards);
                 body(rig);
             }
             catch (Exception ex) { failure = ex; }
@@ -50,11 +50,12 @@ sealed class Rig : IDisposable
     public readonly D33001 Form;
     long outRead;
 
-    Rig(bool board)
+    // Boards 1, 2, ... are folders 0000000001, 0000000002, ...
+    Rig(int boards)
     {
         Usb = Path.Combine(Path.GetTempPath(), "dc2100a-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Usb);
-        if (board) Plug(BoardPath);
+        for (int n = 1; n <= boards; n++) Plug(Path.Combine(Usb, n.ToString("D10")));
         Environment.SetEnvironmentVariable("DC2100A_USB", Usb);
         File.Delete(ErrorFile);
         Form = MyProject.Forms.D33001;

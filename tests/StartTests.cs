@@ -11,5 +11,5 @@ public class StartTests
         Assert.Equal("N/A", rig.Form.Board_Selected_Number_Label.Text);
         Assert.False(rig.Form.autoReadBox.Enabled);
         Assert.False(rig.Form.AutoReadDataTimer.Enabled);
-    }, board: false);
+    }, boards: 0);
 }

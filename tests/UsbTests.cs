@@ -74,6 +74,30 @@ public class UsbTests
     });
 
     [Fact]
+    public void Choosing_another_board_starts_over_with_it() => Rig.Run(rig =>
+    {
+        var form = rig.Form;
+        string second = Path.Combine(rig.Usb, "0000000002");
+        Assert.Equal(new[] { "0000000001", "0000000002" }, form.ComboBox1.Items.Cast<string>().Select(item => item.Substring(item.Length - 10)));
+        rig.Reply("s01" + new string('0', 30));
+        form.ComboBox1.SelectedIndex = 1;
+        Assert.Equal("0", form.Board_Count_Label.Text);
+        Assert.True(rig.WaitFor(() => File.Exists(Path.Combine(second, "out")) && File.ReadAllText(Path.Combine(second, "out")).Contains("s")));
+        rig.Sent();
+        rig.Reply("s02" + new string('0', 30), second);
+        Assert.Equal("2", form.Board_Count_Label.Text);
+        rig.Pump(600);
+        Assert.Equal("", rig.Sent());
+
+        // The board pulled out is the one taken off the list; the chosen board goes on.
+        Directory.Delete(rig.BoardPath, true);
+        Assert.True(rig.WaitFor(() => form.ComboBox1.Items.Count == 1));
+        Assert.EndsWith("S/N = 0000000002", form.ComboBox1.Items[0].ToString());
+        Assert.Equal(0, form.ComboBox1.SelectedIndex);
+        Assert.Equal("2", form.Board_Count_Label.Text);
+    }, boards: 2);
+
+    [Fact]
     public void A_status_reply_adds_the_board_to_the_tree_and_grid() => Rig.Run(rig =>
     {
         rig.Reply("s01" + string.Concat(Enumerable.Repeat("00", 10)) + "61A8AFC800");
