@@ -256,7 +256,7 @@ namespace TellaLix.DemoBoards.DC2100A
 		{
 			if (ComboBox1.SelectedIndex < 0)
 				return;
-			// Another board chosen is started over with, as an arrival is.
+			// Choosing another board starts over with it, as an arrival does.
 			bool otherBoard = ComboBox1.SelectedIndex != LTCDevices.IndexOfDevinfo(CurrentDevice);
 			CurrentDevice = LTCDevices.AllDevices[ComboBox1.SelectedIndex];
 			WinUsbDevice.StartDevice(ref CurrentDevice);
