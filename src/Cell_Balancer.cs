@@ -311,11 +311,14 @@ public class Cell_Balancer
 			ProjectData.ClearProjectError();
 		}
 		balance_timer_text_box.Text = single.ToString("0.00");
-		// Only marks the box as changed; a value equal to the stored copy leaves the background as
-		// it was.
+		// A value equal to the stored copy is no change.
 		if (balance_time_copy != single)
 		{
 			balance_timer_text_box.BackColor = CHANGED_COLOR;
+		}
+		else
+		{
+			balance_timer_text_box.BackColor = ENABLED_COLOR;
 		}
 	}
 

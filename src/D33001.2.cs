@@ -502,8 +502,8 @@ namespace TellaLix.DemoBoards.DC2100A
 				Board_Summary_Data[board_idx].Temp_Min = TEMPERATURE_MAX;
 				temperature_timestamp[board_idx].Reset();
 			}
-			Stack_Summary_Data.Volt_Max = TEMPERATURE_MIN;
-			Stack_Summary_Data.Volt_Min = TEMPERATURE_MAX;
+			Stack_Summary_Data.Temp_Max = TEMPERATURE_MIN;
+			Stack_Summary_Data.Temp_Min = TEMPERATURE_MAX;
 			for (int idx = 0; idx <= 11; idx++)
 			{
 				Temperature_TextBoxes[idx].Text = "";
@@ -516,10 +516,10 @@ namespace TellaLix.DemoBoards.DC2100A
 				for (int cell_idx = 0; cell_idx <= 11; cell_idx++)
 				{
 					if (attached)
-						Cell_Balancers[selectedBoard, cell_idx].Enable(Balance_Control_Timed_CheckBox.Checked);
+						Cell_Balancers[board_idx, cell_idx].Enable(Balance_Control_Timed_CheckBox.Checked);
 					else
 					{
-						Cell_Balancers[selectedBoard, cell_idx].Disable();
+						Cell_Balancers[board_idx, cell_idx].Disable();
 					}
 				}
 			}

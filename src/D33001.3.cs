@@ -93,9 +93,10 @@ namespace TellaLix.DemoBoards.DC2100A
 
         /// <summary>
         /// Sends the twelve timed-balance entries of the selected board as one "mW" frame. Each
-        /// entry is four hex digits. Nothing is sent if any cell has a time but no action.
+        /// entry is four hex digits. Nothing is sent, and false is returned, if any cell has a time
+        /// but no action.
         /// </summary>
-        public void Timed_Balance_Write()
+        public bool Timed_Balance_Write()
         {
             bool flag = false;
             string text1 = "mW" + this.selectedBoard.ToString("X2");
@@ -128,6 +129,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 this.txtBulkDataWrite.Text = text1;
                 this.writeReadManager();
             }
+            return !flag;
         }
 
         /// <summary>
@@ -424,7 +426,8 @@ namespace TellaLix.DemoBoards.DC2100A
         /// </summary>
         public void startBalancing()
         {
-            this.Timed_Balance_Write();
+            if (!this.Timed_Balance_Write())
+                return;
             this.txtBulkDataWrite.Text = "mB" + this.selectedBoard.ToString("X2");
             this.writeReadManager();
             My.MyProject.Forms.CapBoardPopup.balStopBtn.Enabled = true;
@@ -721,7 +724,6 @@ namespace TellaLix.DemoBoards.DC2100A
                     if (flag && this.popup_board_changed_message("Timed Balance Settings"))
                     {
                         this.Timed_Balance_Write();
-                        this.writeReadManager();
                     }
                 }
                 else if (flag && this.popup_board_changed_message("Manual Balance Settings"))

@@ -623,7 +623,7 @@ namespace TellaLix.DemoBoards.DC2100A
 
             name_index = cell_string.IndexOf("Cell");
             if (name_index == -1)
-                cell_number = 12;
+                cell_number = 13;
             else
             {
                 try
@@ -648,7 +648,7 @@ namespace TellaLix.DemoBoards.DC2100A
                         Exception ex = exception2;
                         Handle_Exception(ex);
 
-                        cell_number = 12;
+                        cell_number = 13;
                         ProjectData.ClearProjectError();
                     }
 
@@ -656,9 +656,8 @@ namespace TellaLix.DemoBoards.DC2100A
                 }
             }
 
-            // 12 doubles as the "not found or unparsable" result and is returned as is, so callers
-            // get 12 rather than 11 for bad input; valid names 1-12 become 0-11. A parsed 0
-            // becomes -1.
+            // 13 marks "not found or unparsable" and is returned as 12, so callers get 12 rather
+            // than 11 for bad input; valid names 1-12 become 0-11. A parsed 0 becomes -1.
             if (cell_number > 12)
                 cell_number = 12;
             else

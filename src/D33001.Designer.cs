@@ -1283,6 +1283,8 @@ namespace TellaLix.DemoBoards.DC2100A
                 else
                     values += "0";
             }
+            // the limits and flags stand at 84 to 91, where Config_Load_Button_Click reads them
+            values = values.PadRight(84, '0');
 
             // add limits
             values += (vMax * 100f).ToString("000");
@@ -1300,7 +1302,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 values += "0";
 
             config = My.MyProject.Computer.FileSystem.ReadAllText(filePath + "ConfigData.txt");
-            config.Remove(start_location, 94);
+            config = config.Remove(start_location, values.Length);
             values = config.Insert(start_location, values);
 
             My.MyProject.Computer.FileSystem.DeleteFile(filePath + "ConfigData.txt");

@@ -513,9 +513,7 @@ namespace TellaLix.DemoBoards.DC2100A
         {
             try
             {
-                // The writer is not disposed if a write throws, because the catch only reports the
-                // error.
-                var fs = new StreamWriter(filename, false);
+                using var fs = new StreamWriter(filename, false);
                 // The file starts with three lines: the file name, the date and the time. Then
                 // each assigned signal adds a pair of columns, with the name repeated twice, then
                 // the "time,value" headings.

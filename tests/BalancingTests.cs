@@ -185,6 +185,12 @@ public class BalancingTests
         Click(f.Balance_Control_Timed_Write_Button);
         Assert.Contains("Charge or Discharge", box());
         Assert.Equal("", rig.Sent());
+        // refused settings start no run either
+        box = rig.Answer(DialogResult.OK);
+        Click(f.Balance_Control_Timed_StartStop_Button);
+        Assert.Contains("Charge or Discharge", box());
+        Assert.Equal("", rig.Sent());
+        Assert.Equal("Start", f.Balance_Control_Timed_StartStop_Button.Text);
     });
 
     [Fact]

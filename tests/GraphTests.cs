@@ -72,6 +72,10 @@ public class GraphTests
     public void A_temperature_checked_beside_plotted_cells_is_drawn_once_it_has_samples() => Rig.Run(rig =>
     {
         GraphData graph = Open(rig, 1);
+        // before any voltage reply the stack's highest cell voltage is still 0
+        Box(graph, "Stack_Summary_Max_Cell").Checked = true;
+        rig.Reply(Reading('t', TicksPerSec / 2, c => 25));
+        Assert.Equal(0, graph.Chart1.Series["Summary Stack Max Cell"].Points.Single().YValue);
         Box(graph, "Cell_1").Checked = true;
         rig.Reply(Reading('v', TicksPerSec, c => 36000));
         rig.Reply(Reading('t', TicksPerSec, c => 25));
