@@ -122,8 +122,6 @@ public class GraphTests
     public void Boxes_show_the_selected_boards_signals() => Rig.Run(rig =>
     {
         GraphData graph = Open(rig, 2);
-        // the calibration window's grid is still a one-column skeleton (issue 8): keep it rowless
-        MyProject.Forms.DataInputPopup.DataGrid.AllowUserToAddRows = false;
         void Select(int board)
         {
             var click = typeof(TreeView).GetMethod("OnNodeMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
