@@ -75,14 +75,14 @@ namespace TellaLix
 									message = message + ", Command: " + ((temp[1] << 8) + temp[2]).ToString("X4");
 									message += ", Bytes: ";
 									for (n = 3; n <= 11; n++) message = message + temp[n].ToString("X2") + ", ";
-									Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.LTC6804_CRC, message, "");
+									Error_File.Add(Error_File.Error_Code.LTC6804_CRC, message, "");
 									break;
 								case 2:
 									message = "Board " + (temp[0] + 1).ToString();
 									message = message + ", IC: " + temp[1].ToString();
 									message += ", Bytes: ";
 									for (n = 2; n <= 11; n++) message = message + temp[n].ToString("X2") + ", ";
-									Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.LTC3300_CRC, message, "");
+									Error_File.Add(Error_File.Error_Code.LTC3300_CRC, message, "");
 									break;
 								case 0:
 									message = "Board " + ((temp[0] & CURRENT_SCALE_MAX) + 1).ToString();
@@ -90,13 +90,13 @@ namespace TellaLix
 									message = message + " : " + ((temp[3] << 8) + temp[4]).ToString();
 									message = message + ", Test_Value_VOV: " + ((temp[5] << 8) + temp[6]).ToString();
 									message = message + " : " + ((temp[7] << 8) + temp[8]).ToString();
-									Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.LTC6804_Failed_CFG_Write, message, "");
+									Error_File.Add(Error_File.Error_Code.LTC6804_Failed_CFG_Write, message, "");
 									break;
 
 								default:
 									message = "Bytes: ";
 									for (n = 0; n <= 11; n++) message = message + temp[n].ToString() + ", ";
-									Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.Test, message, "");
+									Error_File.Add(Error_File.Error_Code.Test, message, "");
 									break;
 							}
 						}
@@ -126,7 +126,7 @@ namespace TellaLix
 
 							if (board >= 10)
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 
@@ -204,11 +204,11 @@ namespace TellaLix
 									// An empty condition string means the board has left OV/UV.
 									if (Operators.CompareString(message, "", false) != 0)
 									{
-										Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.OVorUV, "Board " + (board + 1).ToString() + " " + message, buffer);
+										Error_File.Add(Error_File.Error_Code.OVorUV, "Board " + (board + 1).ToString() + " " + message, buffer);
 									}
 									else
 									{
-										Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.OVorUV, "Board " + (board + 1).ToString() + " returned from OV/UV", buffer);
+										Error_File.Add(Error_File.Error_Code.OVorUV, "Board " + (board + 1).ToString() + " returned from OV/UV", buffer);
 									}
 								}
 							}
@@ -308,8 +308,8 @@ namespace TellaLix
 
 								txtBulkDataWrite.Text = txtBulkDataWrite.Text + "V" + selectedBoard.ToString("X2");
 								txtBulkDataWrite.Text = txtBulkDataWrite.Text + "MR" + selectedBoard.ToString("X2");
-								txtBulkDataWrite.Text = txtBulkDataWrite.Text + LTC3300_Raw_Read(DemoBoards.DC2100A.LTC3300.Command.Read_Balance);
-								txtBulkDataWrite.Text = txtBulkDataWrite.Text + LTC3300_Raw_Read(DemoBoards.DC2100A.LTC3300.Command.Read_Status);
+								txtBulkDataWrite.Text = txtBulkDataWrite.Text + LTC3300_Raw_Read(LTC3300.Command.Read_Balance);
+								txtBulkDataWrite.Text = txtBulkDataWrite.Text + LTC3300_Raw_Read(LTC3300.Command.Read_Status);
 
 								writeReadManager();
 
@@ -342,7 +342,7 @@ namespace TellaLix
 
 							if (board >= 10)
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 
@@ -425,7 +425,7 @@ namespace TellaLix
 
 							if (board >= 10)
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 
@@ -588,7 +588,7 @@ namespace TellaLix
 
 							if (board >= 10)
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 
@@ -700,7 +700,7 @@ namespace TellaLix
 
 							if (board >= 10)
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 
@@ -743,7 +743,7 @@ namespace TellaLix
 
 							if (board >= 10)
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 
@@ -808,7 +808,7 @@ namespace TellaLix
 
 							if (board >= 10)
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 
@@ -862,7 +862,7 @@ namespace TellaLix
 
 							if (board >= 10)
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 
@@ -875,7 +875,7 @@ namespace TellaLix
 								int reg = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
 								i = i + j;
 
-								if ((reg != ((int)DemoBoards.DC2100A.LTC3300.Command.Read_Status)) & (reg != ((int)DemoBoards.DC2100A.LTC3300.Command.Read_Balance)))
+								if ((reg != ((int)LTC3300.Command.Read_Status)) & (reg != ((int)LTC3300.Command.Read_Balance)))
 								{
 									success = false;
 								}
@@ -939,7 +939,7 @@ namespace TellaLix
 
 							if (board >= 10)
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 
@@ -1139,14 +1139,14 @@ namespace TellaLix
 								else
 								{
 									success = false;
-									Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_EEPROM_Index, "Board " + (board + 1).ToString() + "Item " + (item + 1).ToString(), buffer);
+									Error_File.Add(Error_File.Error_Code.USB_EEPROM_Index, "Board " + (board + 1).ToString() + "Item " + (item + 1).ToString(), buffer);
 								}
 
 								if (board == selectedBoard) GUI_Refresh_Calibration_Data();
 							}
 							else
 							{
-								Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
+								Error_File.Add(Error_File.Error_Code.USB_Invalid_Board_Address, "Board " + (board + 1).ToString(), buffer);
 								success = false;
 							}
 						}
@@ -1161,7 +1161,7 @@ namespace TellaLix
 
 					if (!success)
 					{
-						Error_File.Add(DemoBoards.DC2100A.Error_File.Error_Code.USB_Parse, "Unrecognized response received from DC2100A", buffer);
+						Error_File.Add(Error_File.Error_Code.USB_Parse, "Unrecognized response received from DC2100A", buffer);
 						complete = true;
 						length = 1;
 					}
