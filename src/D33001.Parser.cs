@@ -66,25 +66,25 @@ namespace TellaLix
 							}
 
 							string message = "";
-							// The first byte gives the error kind, offset by 2. Each case decodes
-							// the same 12 following bytes in its own layout.
-							switch (k - 2)
+							// The first byte gives the error kind. Each case decodes the same 12
+							// following bytes in its own layout.
+							switch ((FW_ERROR_CODE)k)
 							{
-								case 1:
+								case FW_ERROR_CODE.LTC6804_crc:
 									message = "Board " + (temp[0] + 1).ToString();
 									message = message + ", Command: " + ((temp[1] << 8) + temp[2]).ToString("X4");
 									message += ", Bytes: ";
 									for (n = 3; n <= 11; n++) message = message + temp[n].ToString("X2") + ", ";
 									Error_File.Add(Error_File.Error_Code.LTC6804_CRC, message, "");
 									break;
-								case 2:
+								case FW_ERROR_CODE.LTC3300_crc:
 									message = "Board " + (temp[0] + 1).ToString();
 									message = message + ", IC: " + temp[1].ToString();
 									message += ", Bytes: ";
 									for (n = 2; n <= 11; n++) message = message + temp[n].ToString("X2") + ", ";
 									Error_File.Add(Error_File.Error_Code.LTC3300_CRC, message, "");
 									break;
-								case 0:
+								case FW_ERROR_CODE.LTC6804_failed_cfg_write:
 									message = "Board " + ((temp[0] & CURRENT_SCALE_MAX) + 1).ToString();
 									message = message + ", Test_Value_VUV: " + ((temp[1] << 8) + temp[2]).ToString();
 									message = message + " : " + ((temp[3] << 8) + temp[4]).ToString();
