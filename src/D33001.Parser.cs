@@ -650,7 +650,7 @@ namespace TellaLix
 									{
 										for (j = 0; j <= 5; j++)
 										{
-											Temperature_TextBoxes[j].Text = (Temperatures[board, j]).ToString("") + "°C";
+											Temperature_TextBoxes[j].Text = Temperatures[board, j].ToString() + "°C";
 										}
 									}
 
@@ -658,17 +658,17 @@ namespace TellaLix
 									{
 										for (j = 6; j <= 11; j++)
 										{
-											Temperature_TextBoxes[j].Text = (Temperatures[board, j]).ToString("") + "°C";
+											Temperature_TextBoxes[j].Text = Temperatures[board, j].ToString() + "°C";
 										}
 									}
 								}
 
 								if (My.MyProject.Forms.GraphData.Opened)
 								{
-									My.MyProject.Forms.GraphData.Stack_Summary_Min_Temperature_Label.Text = (Stack_Summary_Data.Temp_Min).ToString("") + "°C";
-									My.MyProject.Forms.GraphData.Stack_Summary_Max_Temperature_Label.Text = (Stack_Summary_Data.Temp_Max).ToString("") + "°C";
-									My.MyProject.Forms.GraphData.Board_Summary_Min_Temperature_Label.Text = (Board_Summary_Data[selectedBoard].Temp_Min).ToString("") + "°C";
-									My.MyProject.Forms.GraphData.Board_Summary_Max_Temperature_Label.Text = (Board_Summary_Data[selectedBoard].Temp_Max).ToString("") + "°C";
+									My.MyProject.Forms.GraphData.Stack_Summary_Min_Temperature_Label.Text = Stack_Summary_Data.Temp_Min.ToString() + "°C";
+									My.MyProject.Forms.GraphData.Stack_Summary_Max_Temperature_Label.Text = Stack_Summary_Data.Temp_Max.ToString() + "°C";
+									My.MyProject.Forms.GraphData.Board_Summary_Min_Temperature_Label.Text = Board_Summary_Data[selectedBoard].Temp_Min.ToString() + "°C";
+									My.MyProject.Forms.GraphData.Board_Summary_Max_Temperature_Label.Text = Board_Summary_Data[selectedBoard].Temp_Max.ToString() + "°C";
 								}
 							}
 
