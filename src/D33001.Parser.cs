@@ -998,7 +998,7 @@ namespace TellaLix
 
 								// The maximum time is shown as H:MM:SS. Example: 3725 s becomes
 								// "1:02:05 Total".
-								string ss = Strings.Format(Math.Floor(Max_Balance_Time_Value / 3600f), "0") + ":" + Strings.Format(Math.Floor((Max_Balance_Time_Value % 3600f) / 60f), "00") + ":" + Strings.Format(Math.Floor(Max_Balance_Time_Value % 60f), "00") + " Total";
+								string ss = Strings.Format(Math.Floor(Max_Balance_Time_Value / SEC_PER_HR), "0") + ":" + Strings.Format(Math.Floor((Max_Balance_Time_Value % SEC_PER_HR) / 60f), "00") + ":" + Strings.Format(Math.Floor(Max_Balance_Time_Value % 60f), "00") + " Total";
 
 								Balance_Control_Time_Remaining_Value_Label.Text = ss;
 								My.MyProject.Forms.CapBoardPopup.timeRemainLabel.Text = ss;
