@@ -54,48 +54,48 @@ namespace TellaLix
 					{
 						try
 						{
-							int[] temp = new int[12];
+							int[] data = new int[12];
 
 							i = 1;
-							int k = int.Parse(buffer.Substring(i, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+							int error_code = int.Parse(buffer.Substring(i, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
 							i = i + 2;
 							for (m = 0; m <= 11; m++)
 							{
-								temp[m] = int.Parse(buffer.Substring(i, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+								data[m] = int.Parse(buffer.Substring(i, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
 								i = i + 2;
 							}
 
 							string message = "";
 							// The first byte gives the error kind. Each case decodes the same 12
 							// following bytes in its own layout.
-							switch ((FW_ERROR_CODE)k)
+							switch ((FW_ERROR_CODE)error_code)
 							{
 								case FW_ERROR_CODE.LTC6804_crc:
-									message = "Board " + (temp[0] + 1).ToString();
-									message = message + ", Command: " + ((temp[1] << 8) + temp[2]).ToString("X4");
+									message = "Board " + (data[0] + 1).ToString();
+									message = message + ", Command: " + ((data[1] << 8) + data[2]).ToString("X4");
 									message += ", Bytes: ";
-									for (n = 3; n <= 11; n++) message = message + temp[n].ToString("X2") + ", ";
+									for (n = 3; n <= 11; n++) message = message + data[n].ToString("X2") + ", ";
 									Error_File.Add(Error_File.Error_Code.LTC6804_CRC, message, "");
 									break;
 								case FW_ERROR_CODE.LTC3300_crc:
-									message = "Board " + (temp[0] + 1).ToString();
-									message = message + ", IC: " + temp[1].ToString();
+									message = "Board " + (data[0] + 1).ToString();
+									message = message + ", IC: " + data[1].ToString();
 									message += ", Bytes: ";
-									for (n = 2; n <= 11; n++) message = message + temp[n].ToString("X2") + ", ";
+									for (n = 2; n <= 11; n++) message = message + data[n].ToString("X2") + ", ";
 									Error_File.Add(Error_File.Error_Code.LTC3300_CRC, message, "");
 									break;
 								case FW_ERROR_CODE.LTC6804_failed_cfg_write:
-									message = "Board " + ((temp[0] & CURRENT_SCALE_MAX) + 1).ToString();
-									message = message + ", Test_Value_VUV: " + ((temp[1] << 8) + temp[2]).ToString();
-									message = message + " : " + ((temp[3] << 8) + temp[4]).ToString();
-									message = message + ", Test_Value_VOV: " + ((temp[5] << 8) + temp[6]).ToString();
-									message = message + " : " + ((temp[7] << 8) + temp[8]).ToString();
+									message = "Board " + ((data[0] & CURRENT_SCALE_MAX) + 1).ToString();
+									message = message + ", Test_Value_VUV: " + ((data[1] << 8) + data[2]).ToString();
+									message = message + " : " + ((data[3] << 8) + data[4]).ToString();
+									message = message + ", Test_Value_VOV: " + ((data[5] << 8) + data[6]).ToString();
+									message = message + " : " + ((data[7] << 8) + data[8]).ToString();
 									Error_File.Add(Error_File.Error_Code.LTC6804_Failed_CFG_Write, message, "");
 									break;
 
 								default:
 									message = "Bytes: ";
-									for (n = 0; n <= 11; n++) message = message + temp[n].ToString() + ", ";
+									for (n = 0; n <= 11; n++) message = message + data[n].ToString() + ", ";
 									Error_File.Add(Error_File.Error_Code.Test, message, "");
 									break;
 							}
@@ -226,7 +226,7 @@ namespace TellaLix
 						try
 						{
 							int newBoards = 0;
-							int[] ad_array = new int[10];
+							int[] addresses = new int[10];
 
 							i = 1;
 							j = 2;
@@ -236,7 +236,7 @@ namespace TellaLix
 							j = 2;
 							for (n = 0; n <= 9; n++)
 							{
-								ad_array[n] = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
+								addresses[n] = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
 								i = i + j;
 							}
 
@@ -246,11 +246,11 @@ namespace TellaLix
 							float vmaxi = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) * VOLTAGE_RESOLUTION;
 							i = i + j;
 
-							// The address table is filled from ad_array. Moving i here has no
+							// The address table is filled from addresses. Moving i here has no
 							// effect, because the offset is not read again.
 							for (n = 0; n <= 9; n++)
 							{
-								board_address_table[n] = ad_array[n];
+								board_address_table[n] = addresses[n];
 								i = i + j;
 							}
 
@@ -348,11 +348,11 @@ namespace TellaLix
 
 							else
 							{
-								Board_ID_Data_Structure temp = new Board_ID_Data_Structure();
+								Board_ID_Data_Structure id_data = new Board_ID_Data_Structure();
 								string capDemo;
 
 								j = DC2100A_MODEL_NUM_DEFAULT.Length;
-								temp.Model = buffer.Substring(i, j);
+								id_data.Model = buffer.Substring(i, j);
 								i = i + j;
 
 								j = 1;
@@ -360,39 +360,39 @@ namespace TellaLix
 								i = i + j;
 								// Any character other than "T" or "F" is treated as a capacitor
 								// demo board.
-								if (Operators.CompareString(capDemo, "T", false) == 0) temp.Cap_Demo = true;
-								else if (Operators.CompareString(capDemo, "F", false) == 0) temp.Cap_Demo = false;
-								else temp.Cap_Demo = true;
+								if (Operators.CompareString(capDemo, "T", false) == 0) id_data.Cap_Demo = true;
+								else if (Operators.CompareString(capDemo, "F", false) == 0) id_data.Cap_Demo = false;
+								else id_data.Cap_Demo = true;
 
 								j = DC2100A_SERIAL_NUM_DEFAULT.Length;
-								temp.Serial_Number = buffer.Substring(i, j);
+								id_data.Serial_Number = buffer.Substring(i, j);
 								i = i + j;
 
 								j = 4;
-								temp.Average_Charge_Current_12Cell = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) / 1000f;
+								id_data.Average_Charge_Current_12Cell = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) / 1000f;
 								i = i + j;
 
 								j = 4;
-								temp.Average_Discharge_Current_12Cell = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) / 1000f;
+								id_data.Average_Discharge_Current_12Cell = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) / 1000f;
 								i = i + j;
 
 								j = 4;
-								temp.Average_Charge_Current_6Cell = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) / 1000f;
+								id_data.Average_Charge_Current_6Cell = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) / 1000f;
 								i = i + j;
 
 								j = 4;
-								temp.Average_Discharge_Current_6Cell = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) / 1000f;
+								id_data.Average_Discharge_Current_6Cell = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) / 1000f;
 								i = i + j;
 
 								j = APP_FW_STRING_DEFAULT.Length;
-								temp.FW_Rev = buffer.Substring(i, j);
+								id_data.FW_Rev = buffer.Substring(i, j);
 								i = i + j;
 
-								Board_ID_Data[board] = temp;
+								Board_ID_Data[board] = id_data;
 
 								// Charge and discharge controls are turned off when board 0 is not
 								// a capacitor demo board.
-								if ((board == 0) & !temp.Cap_Demo)
+								if ((board == 0) & !id_data.Cap_Demo)
 								{
 									capBoardDchg = false;
 									My.MyProject.Forms.CapBoardPopup.DchgBox.Checked = false;
@@ -707,10 +707,10 @@ namespace TellaLix
 							else
 							{
 								j = 4;
-								int temp = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
+								int balancers = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
 								i = i + j;
 
-								Passive_Balancers[board] = temp;
+								Passive_Balancers[board] = balancers;
 
 								if (selectedBoard == board)
 								{
@@ -799,7 +799,7 @@ namespace TellaLix
 					{
 						try
 						{
-							int[] ary = new int[12];
+							int[] adc_values = new int[12];
 
 							i = 1;
 							j = 2;
@@ -817,7 +817,7 @@ namespace TellaLix
 								j = 4;
 								for (n = 0; n <= 11; n++)
 								{
-									ary[n] = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
+									adc_values[n] = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
 									i = i + j;
 								}
 
@@ -827,7 +827,7 @@ namespace TellaLix
 									{
 										for (n = 0; n <= 5; n++)
 										{
-											Temperature_TextBoxes[n].Text = ary[n].ToString();
+											Temperature_TextBoxes[n].Text = adc_values[n].ToString();
 										}
 									}
 
@@ -835,7 +835,7 @@ namespace TellaLix
 									{
 										for (n = 6; n <= 11; n++)
 										{
-											Temperature_TextBoxes[n].Text = ary[n].ToString();
+											Temperature_TextBoxes[n].Text = adc_values[n].ToString();
 										}
 									}
 								}
@@ -853,7 +853,7 @@ namespace TellaLix
 					{
 						try
 						{
-							int[] ary = new int[2];
+							int[] registers = new int[2];
 
 							i = 1;
 							j = 2;
@@ -886,7 +886,7 @@ namespace TellaLix
 									// that, complete stays false and nothing is parsed yet.
 									length = length + ((ic - 1) * 2);
 									// m is the number of 4-hex-digit register words that follow.
-									// Integer division makes ic 3 give m 1 and ic 5 give m 2. ary
+									// Integer division makes ic 3 give m 1 and ic 5 give m 2. registers
 									// holds only two entries, so m must stay at 2 or below.
 									m = (ic - 1) / 2;
 									if (buffer.Length < length) complete = false;
@@ -895,7 +895,7 @@ namespace TellaLix
 										for (n = 0; n <= (m - 1); n++)
 										{
 											j = 4;
-											ary[n] = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
+											registers[n] = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
 											i = i + j;
 										}
 									}
@@ -903,7 +903,7 @@ namespace TellaLix
 
 								for (n = 0; complete & (n <= (m - 1)); n++)
 								{
-									LTC3300s[board, n].Set_Read_Register((LTC3300.Command)reg, ary[n]);
+									LTC3300s[board, n].Set_Read_Register((LTC3300.Command)reg, registers[n]);
 								}
 
 								if (complete & (board == selectedBoard))
@@ -929,8 +929,8 @@ namespace TellaLix
 					{
 						try
 						{
-							Cell_Balancer.Balance_Action[] action0 = new Cell_Balancer.Balance_Action[12];
-							float[] time0 = new float[12];
+							Cell_Balancer.Balance_Action[] actions = new Cell_Balancer.Balance_Action[12];
+							float[] times = new float[12];
 
 							i = 1;
 							j = 2;
@@ -945,47 +945,47 @@ namespace TellaLix
 
 							else
 							{
-								int ova;
+								int balance_word;
 								j = 4;
 								for (m = 0; m <= 11; m++)
 								{
-									ova = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
-									if (ova == 0) action0[m] = Cell_Balancer.Balance_Action.None;
-									else if ((ova & 0x8000) == 0) action0[m] = Cell_Balancer.Balance_Action.Charge;
-									else action0[m] = Cell_Balancer.Balance_Action.Discharge;
+									balance_word = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
+									if (balance_word == 0) actions[m] = Cell_Balancer.Balance_Action.None;
+									else if ((balance_word & 0x8000) == 0) actions[m] = Cell_Balancer.Balance_Action.Charge;
+									else actions[m] = Cell_Balancer.Balance_Action.Discharge;
 									// Bit 15 gives the direction, set for discharge and clear for
 									// charge. The low 15 bits count quarter-seconds, so 0x8028
 									// means discharging for 40 * 0.25 = 10 s. Zero means no
 									// action.
-									time0[m] = (ova & 0x7FFF) * 0.25f;
+									times[m] = (balance_word & 0x7FFF) * 0.25f;
 									i = i + j;
 
 								}
 
 								j = 4;
-								float max_time0 = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) * 0.25f;
+								float max_time = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) * 0.25f;
 								i = i + j;
 								j = 2;
-								byte max_ic = Convert.ToByte(buffer.Substring(i, j), 16);
+								byte max_board = Convert.ToByte(buffer.Substring(i, j), 16);
 								i = i + j;
 
 								j = 4;
-								float min_time0 = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) * 0.25f;
+								float min_time = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier) * 0.25f;
 								i = i + j;
 								j = 2;
-								byte min_ic = Convert.ToByte(buffer.Substring(i, j), 16);
+								byte min_board = Convert.ToByte(buffer.Substring(i, j), 16);
 								i = i + j;
 
 								for (n = 0; n <= 11; n++)
 								{
-									Cell_Balancers[board, n].Set_Write_Action(action0[n]);
-									Cell_Balancers[board, n].Set_Balance_Time(time0[n]);
+									Cell_Balancers[board, n].Set_Write_Action(actions[n]);
+									Cell_Balancers[board, n].Set_Balance_Time(times[n]);
 								}
 
-								Min_Balance_Time_Value = min_time0;
-								Min_Balance_Time_Board = min_ic;
-								Max_Balance_Time_Value = max_time0;
-								Max_Balance_Time_Board = max_ic;
+								Min_Balance_Time_Value = min_time;
+								Min_Balance_Time_Board = min_board;
+								Max_Balance_Time_Value = max_time;
+								Max_Balance_Time_Board = max_board;
 
 								// All actions and times are loaded first, and only then does
 								// Balance_Time_Set run on each cell.
@@ -998,14 +998,14 @@ namespace TellaLix
 
 								// The maximum time is shown as H:MM:SS. Example: 3725 s becomes
 								// "1:02:05 Total".
-								string ss = Strings.Format(Math.Floor(Max_Balance_Time_Value / SEC_PER_HR), "0") + ":" + Strings.Format(Math.Floor((Max_Balance_Time_Value % SEC_PER_HR) / 60f), "00") + ":" + Strings.Format(Math.Floor(Max_Balance_Time_Value % 60f), "00") + " Total";
+								string time_text = Strings.Format(Math.Floor(Max_Balance_Time_Value / SEC_PER_HR), "0") + ":" + Strings.Format(Math.Floor((Max_Balance_Time_Value % SEC_PER_HR) / 60f), "00") + ":" + Strings.Format(Math.Floor(Max_Balance_Time_Value % 60f), "00") + " Total";
 
-								Balance_Control_Time_Remaining_Value_Label.Text = ss;
-								My.MyProject.Forms.CapBoardPopup.timeRemainLabel.Text = ss;
+								Balance_Control_Time_Remaining_Value_Label.Text = time_text;
+								My.MyProject.Forms.CapBoardPopup.timeRemainLabel.Text = time_text;
 
-								if (Min_Balance_Time_Value != 0) ss = Min_Balance_Time_Value.ToString("0.00") + " s , ( board " + (Min_Balance_Time_Board + 1) + ")"; else ss = (0).ToString("##0.00") + " s";
-								Balance_Control_Next_Stop_Value_Label.Text = ss;
-								My.MyProject.Forms.CapBoardPopup.nextStopLabel.Text = ss;
+								if (Min_Balance_Time_Value != 0) time_text = Min_Balance_Time_Value.ToString("0.00") + " s , ( board " + (Min_Balance_Time_Board + 1) + ")"; else time_text = (0).ToString("##0.00") + " s";
+								Balance_Control_Next_Stop_Value_Label.Text = time_text;
+								My.MyProject.Forms.CapBoardPopup.nextStopLabel.Text = time_text;
 
 								// A timed balance ends once the longest remaining time reaches
 								// zero.
@@ -1089,14 +1089,14 @@ namespace TellaLix
 											// trim of 0x10 (16) gives 1.2 + 1.2 * 16 / 256 = 1.275
 											// A. Because sbyte.Parse accepts hex, 0x80 to 0xFF
 											// read as negative trims.
-											sbyte atemp = sbyte.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
-											float temp = Board_ID_Data[board].Average_Charge_Current_6Cell + (Board_ID_Data[board].Average_Charge_Current_6Cell * atemp / 256.0f);
-											temp_eeprom.Charge_Currents[n] = temp;
+											sbyte trim = sbyte.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
+											float current = Board_ID_Data[board].Average_Charge_Current_6Cell + (Board_ID_Data[board].Average_Charge_Current_6Cell * trim / 256.0f);
+											temp_eeprom.Charge_Currents[n] = current;
 											i = i + j;
 
-											atemp = sbyte.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
-											temp = Board_ID_Data[board].Average_Discharge_Current_6Cell + (Board_ID_Data[board].Average_Discharge_Current_6Cell * atemp / 256.0f);
-											temp_eeprom.Discharge_Currents[n] = temp;
+											trim = sbyte.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
+											current = Board_ID_Data[board].Average_Discharge_Current_6Cell + (Board_ID_Data[board].Average_Discharge_Current_6Cell * trim / 256.0f);
+											temp_eeprom.Discharge_Currents[n] = current;
 											i = i + j;
 										}
 									}
