@@ -1090,12 +1090,12 @@ namespace TellaLix
 											// A. Because sbyte.Parse accepts hex, 0x80 to 0xFF
 											// read as negative trims.
 											sbyte trim = sbyte.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
-											float current = Board_ID_Data[board].Average_Charge_Current_6Cell + (Board_ID_Data[board].Average_Charge_Current_6Cell * trim / 256.0f);
+											float current = Board_ID_Data[board].Average_Charge_Current_6Cell + (Board_ID_Data[board].Average_Charge_Current_6Cell * trim / CURRENT_SCALE_FACTOR);
 											temp_eeprom.Charge_Currents[n] = current;
 											i = i + j;
 
 											trim = sbyte.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
-											current = Board_ID_Data[board].Average_Discharge_Current_6Cell + (Board_ID_Data[board].Average_Discharge_Current_6Cell * trim / 256.0f);
+											current = Board_ID_Data[board].Average_Discharge_Current_6Cell + (Board_ID_Data[board].Average_Discharge_Current_6Cell * trim / CURRENT_SCALE_FACTOR);
 											temp_eeprom.Discharge_Currents[n] = current;
 											i = i + j;
 										}
