@@ -24,10 +24,8 @@ namespace TellaLix.DemoBoards.DC2100A
 					lstResults.Items.Add("The WinUSB driver requires Windows XP or later.");
 				}
 			}
-			catch(Exception exc)
+			catch(Exception ex)
 			{
-				ProjectData.SetProjectError(exc);
-				Exception ex = exc;
 				Handle_Exception(ex);
 				throw;
 			}
@@ -108,10 +106,8 @@ namespace TellaLix.DemoBoards.DC2100A
 				}
 				ScrollToBottomOfListBox();
 			}
-			catch(Exception exc)
+			catch(Exception ex)
 			{
-				ProjectData.SetProjectError(exc);
-				Exception ex = exc;
 				Handle_Exception(ex);
 				throw;
 			}
@@ -124,10 +120,8 @@ namespace TellaLix.DemoBoards.DC2100A
 			{
 				ReadDataViaBulkTransfer(bytestoread);
 			}
-			catch(Exception exc)
+			catch(Exception ex)
 			{
-				ProjectData.SetProjectError(exc);
-				Exception ex = exc;
 				Handle_Exception(ex);
 				throw;
 			}
@@ -139,10 +133,8 @@ namespace TellaLix.DemoBoards.DC2100A
 			{
 				SendViaBulkTransfers();
 			}
-			catch(Exception exc)
+			catch(Exception ex)
 			{
-				ProjectData.SetProjectError(exc);
-				Exception ex = exc;
 				Handle_Exception(ex);
 				throw;
 			}
@@ -175,10 +167,8 @@ namespace TellaLix.DemoBoards.DC2100A
 				result.Data = Encoding.UTF8.GetString(dataRead);
 				e.Result = result;
 			}
-			catch(Exception exc)
+			catch(Exception ex)
 			{
-				ProjectData.SetProjectError(exc);
-				Exception ex = exc;
 				Handle_Exception(ex);
 				throw;
 			}
@@ -216,13 +206,10 @@ namespace TellaLix.DemoBoards.DC2100A
 				}
 				ScrollToBottomOfListBox();
 			}
-			catch(Exception exc)
+			catch(Exception ex)
 			{
-				ProjectData.SetProjectError(exc);
-				Exception ex = exc;
 				Handle_Exception(ex);
 				NoteLabel.Text = "!";
-				ProjectData.ClearProjectError();
 			}
 		}
 
@@ -243,10 +230,8 @@ namespace TellaLix.DemoBoards.DC2100A
 					while (i <= AUTO_READ_COUNTER_PERIOD);
 				}
 			}
-			catch(Exception exc)
+			catch(Exception ex)
 			{
-				ProjectData.SetProjectError(exc);
-				Exception ex = exc;
 				Handle_Exception(ex);
 				throw;
 			}
@@ -741,10 +726,8 @@ namespace TellaLix.DemoBoards.DC2100A
 				result.Data = (Encoding.UTF8.GetString(dataRead)).TrimEnd('\0');
 				e.Result = result;
 			}
-			catch(Exception exc)
+			catch(Exception ex)
 			{
-				ProjectData.SetProjectError(exc);
-				Exception ex = exc;
 				Handle_Exception(ex);
 				throw;
 			}
@@ -773,10 +756,8 @@ namespace TellaLix.DemoBoards.DC2100A
 				{
 					SendViaBulkTransfers();
 				}
-				catch(Exception exc)
+				catch(Exception ex)
 				{
-					ProjectData.SetProjectError(exc);
-					Exception ex = exc;
 					Handle_Exception(ex);
 					throw;
 				}

@@ -178,14 +178,9 @@ namespace TellaLix.DemoBoards.DC2100A
 					Mfg_Enabled = false;
 				}
 			}
-			catch (Exception ex502)
+			catch (Exception)
 			{
-				// VB-style error state is set and cleared, so the swallowed exception leaves no
-				// pending error behind.
-				ProjectData.SetProjectError(ex502);
-				Exception ex = ex502;
 				Mfg_Enabled = false;
-				ProjectData.ClearProjectError();
 			}
 			// If the Error_File constructor throws, Error_File stays null, so later code must
 			// check it before use.
@@ -194,12 +189,9 @@ namespace TellaLix.DemoBoards.DC2100A
 				//Initialize the Error file
 				this.Error_File = new Error_File(filePath + ERROR_FILE_NAME);
 			}
-			catch (Exception ex503)
+			catch (Exception)
 			{
-				ProjectData.SetProjectError(ex503);
-				Exception ex = ex503;
 				//Error file is not enabled
-				ProjectData.ClearProjectError();
 			}
 			//Initialize the Data Log
 			this.Data_Log = new Data_Log();
