@@ -152,9 +152,8 @@ namespace TellaLix.DemoBoards.DC2100A
 
 		private void BulkReadWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			// The array length works out to exactly the requested byte count, since n - 1 + 1 = n.
-			// Buff_Size below carries the same value as uint for ReadPipe.
-			byte[] dataRead = new byte[int.Parse(e.Argument.ToString()) - 1 + 1];
+			// Buff_Size carries the buffer's length, the requested byte count, as uint for ReadPipe.
+			byte[] dataRead = new byte[int.Parse(e.Argument.ToString())];
 			uint Buff_Size = Conversions.ToUInteger(e.Argument);
 			ReadData result = new ReadData();
 			try
@@ -712,7 +711,7 @@ namespace TellaLix.DemoBoards.DC2100A
 
 		private void AutoBulkReadWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			byte[] dataRead = new byte[int.Parse(e.Argument.ToString()) - 1 + 1];
+			byte[] dataRead = new byte[int.Parse(e.Argument.ToString())];
 			uint Buff_Size = Conversions.ToUInteger(e.Argument);
 			ReadData result = new ReadData();
 			try
