@@ -115,10 +115,9 @@ namespace TellaLix.DemoBoards.DC2100A
 
 		private void BulkReadButton_Click(object sender, EventArgs e)
 		{
-			int bytestoread = USB_MAX_PACKET_SIZE;
 			try
 			{
-				ReadDataViaBulkTransfer(bytestoread);
+				ReadDataViaBulkTransfer(USB_MAX_PACKET_SIZE);
 			}
 			catch(Exception ex)
 			{
