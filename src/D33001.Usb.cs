@@ -797,7 +797,7 @@ namespace TellaLix.DemoBoards.DC2100A
 								{
 									if (Operators.CompareString(USB_Parser_Buffer_Dropped, "", false) != 0)
 									{
-										Error_File.Add(TellaLix.DemoBoards.DC2100A.Error_File.Error_Code.USB_Dropped, USB_Parser_Buffer_Dropped, "");
+										Error_File.Add(Error_File.Error_Code.USB_Dropped, USB_Parser_Buffer_Dropped, "");
 										USB_Parser_Buffer_Dropped = "";
 									}
 								}
@@ -819,7 +819,7 @@ namespace TellaLix.DemoBoards.DC2100A
 						// multi-character reply is processed.
 						if (USB_Parser_Buffer_Dropped.Length >= USB_MAX_PACKET_SIZE)
 						{
-							Error_File.Add(TellaLix.DemoBoards.DC2100A.Error_File.Error_Code.USB_Dropped, USB_Parser_Buffer_Dropped, "");
+							Error_File.Add(Error_File.Error_Code.USB_Dropped, USB_Parser_Buffer_Dropped, "");
 							USB_Parser_Buffer_Dropped = "";
 						}
 						USB_Parser_Buffer_In = USB_Parser_Buffer_In.Remove(0, 1);
