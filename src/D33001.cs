@@ -387,7 +387,6 @@ namespace TellaLix.DemoBoards.DC2100A
             uint LengthToWrite = 0;
             byte[] SendData = null;
             string DataToSend = "";
-            string tempString = "";
             ASCIIEncoding myEncoder = new ASCIIEncoding();
             try
             {
