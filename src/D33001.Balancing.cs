@@ -32,7 +32,7 @@ namespace TellaLix.DemoBoards.DC2100A
             }
             // The count digit starts at 1 and grows by 2 for each enabled IC on the board. So it
             // is 1, 3 or 5, and it never goes past one hex digit.
-            int num = 1;
+            int count = 1;
             if (command == LTC3300.Command.Write_Balance)
             {
                 int index = 0;
@@ -40,13 +40,13 @@ namespace TellaLix.DemoBoards.DC2100A
                 {
                     if (this.LTC3300s[this.selectedBoard, index].Enabled)
                     {
-                        num += 2;
+                        count += 2;
                     }
                     index++;
                 }
                 while (index <= 1);
             }
-            str = str + num.ToString("X1");
+            str = str + count.ToString("X1");
             // An int-backed enum formatted with "X" gives eight hex digits. Only the last two, the
             // low byte, go into the frame.
             str2 = ((Enum) command).ToString("X");
@@ -75,18 +75,18 @@ namespace TellaLix.DemoBoards.DC2100A
             string str2;
             string str = "kR";
             str = str + this.selectedBoard.ToString("X2");
-            int num = 1;
+            int count = 1;
             int index = 0;
             do
             {
                 if (this.LTC3300s[this.selectedBoard, index].Enabled)
                 {
-                    num += 2;
+                    count += 2;
                 }
                 index++;
             }
             while (index <= 1);
-            str = str + num.ToString("X1");
+            str = str + count.ToString("X1");
             str2 = ((Enum) command).ToString("X");
             return (str + str2.Substring(str2.Length - 2));
         }
