@@ -18,7 +18,6 @@ namespace TellaLix.DemoBoards.DC2100A
         /// </summary>
         public string LTC3300_Raw_Write(LTC3300.Command command)
         {
-            string str2;
             string str = "kW";
             // Only Write_Balance, Execute and Suspend get an address byte here. Any other command
             // goes straight from "kW" to the count digit.
@@ -49,8 +48,8 @@ namespace TellaLix.DemoBoards.DC2100A
             str = str + count.ToString("X1");
             // An int-backed enum formatted with "X" gives eight hex digits. Only the last two, the
             // low byte, go into the frame.
-            str2 = ((Enum) command).ToString("X");
-            str = str + str2.Substring(str2.Length - 2);
+            string command_hex = command.ToString("X");
+            str = str + command_hex.Substring(command_hex.Length - 2);
             if (command == LTC3300.Command.Write_Balance)
             {
                 // The blocks go in from IC index 1 down to 0, so the upper IC's block comes first.
@@ -72,7 +71,6 @@ namespace TellaLix.DemoBoards.DC2100A
         /// </summary>
         public string LTC3300_Raw_Read(LTC3300.Command command)
         {
-            string str2;
             string str = "kR";
             str = str + this.selectedBoard.ToString("X2");
             int count = 1;
@@ -87,8 +85,8 @@ namespace TellaLix.DemoBoards.DC2100A
             }
             while (index <= 1);
             str = str + count.ToString("X1");
-            str2 = ((Enum) command).ToString("X");
-            return (str + str2.Substring(str2.Length - 2));
+            string command_hex = command.ToString("X");
+            return (str + command_hex.Substring(command_hex.Length - 2));
         }
 
         /// <summary>
