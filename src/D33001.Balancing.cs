@@ -296,8 +296,7 @@ namespace TellaLix.DemoBoards.DC2100A
             }
             // The "mR" read is added to any text already in the write box, and is not put in its
             // place.
-            TextBox box = this.txtBulkDataWrite;
-            box.Text = box.Text + "mR" + this.selectedBoard.ToString("X2");
+            this.txtBulkDataWrite.Text += "mR" + this.selectedBoard.ToString("X2");
             this.writeReadManager();
         }
         private void Balance_Control_Manual_CheckBox_CheckedChanged(object sender, EventArgs e)
@@ -526,9 +525,8 @@ namespace TellaLix.DemoBoards.DC2100A
         /// </summary>
         private bool Get_SystemOVorUV(ref int board_num)
         {
-            int num2 = checked(this.numBoards - 1);
             board_num = 0;
-            while (board_num <= num2)
+            while (board_num < this.numBoards)
             {
                 if ((OV_Flags[board_num] != 0) | (UV_Flags[board_num] != 0))
                     return true;
@@ -543,20 +541,17 @@ namespace TellaLix.DemoBoards.DC2100A
         private string Get_OVUV_Condition_String(int board_num)
         {
             string str = "";
-            bool flag;
             if (this.OV_Flags[board_num] != 0)
             {
-                flag = Operators.CompareString(str, "", false) != 0;
-                    if (flag)
-                        str += "/";
+                if (Operators.CompareString(str, "", false) != 0)
+                    str += "/";
                 str += "OV";
             }
             if (this.UV_Flags[board_num] != 0)
             {
-                flag = Operators.CompareString(str, "", false) != 0;
-                    if (flag)
-                        str += "/";
-                    str += "UV";
+                if (Operators.CompareString(str, "", false) != 0)
+                    str += "/";
+                str += "UV";
             }
             return str;
         }
@@ -657,17 +652,7 @@ namespace TellaLix.DemoBoards.DC2100A
             treeNodeArray1[9] = treeNode10;
             treeNodeArray1[10] = treeNode11;
             treeNodeArray1[11] = treeNode12;
-            TreeNode[] treeNodeArray2 = treeNodeArray1;
-            int index = this.numBoards - 1;
-            TreeNode[] treeNodeArray3 = treeNodeArray2;
-            string[] strArray = new string[5];
-            int arr = 0;
-            strArray[arr] = "Board ";
-            strArray[arr + 1] = Conversions.ToString(this.numBoards);
-            strArray[arr + 2] = " (0x";
-            strArray[arr + 3] = this.board_address_table[index].ToString("X2");
-            strArray[arr + 4] = ")";
-            TreeNode node2_11 = new TreeNode(string.Concat(strArray), treeNodeArray3);
+            TreeNode node2_11 = new TreeNode("Board " + this.numBoards.ToString() + " (0x" + this.board_address_table[this.numBoards - 1].ToString("X2") + ")", treeNodeArray1);
             node2_11.ImageIndex = 0;
             node2_11.Tag = (object)"Board";
             this.TreeView1.Nodes.Add(node2_11);
@@ -753,21 +738,11 @@ namespace TellaLix.DemoBoards.DC2100A
                 // Configuration".
                 for (int index = 3; index <= 11; index++)
                 {
-                    ToolStripItem local1 = this.Cell_Present_Context_Menu_Strip.Items[index + 1 - 4];
-                    int num4 = index + 1;
-                    string str = Conversions.ToString(num4) + "Cell Configuration";
-                    local1.Text = str;
+                    this.Cell_Present_Context_Menu_Strip.Items[index + 1 - 4].Text = (index + 1).ToString() + "Cell Configuration";
                 }
-                ContextMenuStrip contextMenuStrip = this.Cell_Present_Context_Menu_Strip;
-                TreeView treeView = this.TreeView1;
-                int x = 105;
-                Point location = e.Location;
-                int num5 = location.Y - 17;
-                contextMenuStrip.Show(treeView, x, num5);
+                this.Cell_Present_Context_Menu_Strip.Show(this.TreeView1, 105, e.Location.Y - 17);
             }
-            int num6 = 0;
-            int num7 = checked(this.numBoards - 1);
-            for (int index1 = num6; index1 <= num7; index1++)
+            for (int index1 = 0; index1 < this.numBoards; index1++)
             {
                 for (int index2 = 0; index2 <= 11; index2++)
                 {
