@@ -96,38 +96,38 @@ namespace TellaLix.DemoBoards.DC2100A
         /// </summary>
         public bool Timed_Balance_Write()
         {
-            bool flag = false;
-            string text1 = "mW" + this.selectedBoard.ToString("X2");
+            bool time_without_action = false;
+            string command_text = "mW" + this.selectedBoard.ToString("X2");
             for (int i = 0; i <= 11; i++) {
                 Cell_Balancer.Balance_Action action = this.Cell_Balancers[this.selectedBoard, i].Get_Write_Action();
                 float time = this.Cell_Balancers[this.selectedBoard, i].Get_Balance_Time();
                 // A nonzero time with no action sets the flag. That cell adds no digits, and the
                 // whole frame is dropped after the loop.
                 if (action == Cell_Balancer.Balance_Action.None && time != 0f) {
-                    flag = true;
+                    time_without_action = true;
                 }
                 else {
                     // The time is sent in quarter units. For example, 2.5 gives 10, which is
                     // "000A". Math.Round rounds halves to even, so 0.125 gives 0 and 0.375 gives
                     // 2. The checked cast throws OverflowException on times too large for an int.
-                    int num2 = checked ((int) Math.Round( (double) ((float) (time / 0.25f))));
+                    int entry = checked ((int) Math.Round( (double) ((float) (time / 0.25f))));
                     if (time != 0f && action == Cell_Balancer.Balance_Action.Discharge) {
                         // Bit 15 marks discharge. A 2.5 discharge is sent as 0x800A. A zero time
                         // never gets this bit, whatever the action. Times of 0x8000 quarters or
                         // more run past four digits or clash with this bit.
-                        num2 = checked (num2 + 0x8000);
+                        entry = checked (entry + 0x8000);
                     }
-                    text1 = text1 + num2.ToString("X4");
+                    command_text = command_text + entry.ToString("X4");
                 }
             }
-            if (flag) {
+            if (time_without_action) {
                 Interaction.MsgBox("A Timed Balance Value Must be Assigned to Charge or Discharge.", MsgBoxStyle.OkOnly, null);
             }
             else {
-                this.txtBulkDataWrite.Text = text1;
+                this.txtBulkDataWrite.Text = command_text;
                 this.writeReadManager();
             }
-            return !flag;
+            return !time_without_action;
         }
 
         /// <summary>
@@ -204,9 +204,9 @@ namespace TellaLix.DemoBoards.DC2100A
         /// </summary>
         private void Balance_Control_Manual_Execute_Button_Click(object sender, EventArgs e)
         {
-            int num = 0;
+            int board_num = 0;
             LTC3300.Command command;
-            if (!this.Get_SystemOVorUV(ref num))
+            if (!this.Get_SystemOVorUV(ref board_num))
             {
                 command = LTC3300.Command.Execute;
                 this.LTC3300_Command_Bit2_TextBox.Text = (((int) command >> 2) & 1).ToString("X1");
@@ -219,7 +219,7 @@ namespace TellaLix.DemoBoards.DC2100A
             }
             else if (!My.MyProject.Forms.OVorUVPopup.Visible)
             {
-                My.MyProject.Forms.OVorUVPopup.Set_Text("Balancing", this.Get_OVUV_Condition_String(num), num, false);
+                My.MyProject.Forms.OVorUVPopup.Set_Text("Balancing", this.Get_OVUV_Condition_String(board_num), board_num, false);
                 My.MyProject.Forms.OVorUVPopup.Show();
             }
         }
@@ -341,10 +341,10 @@ namespace TellaLix.DemoBoards.DC2100A
         /// </summary>
         private void Balance_Timer_TextBox_LostFocus(object sender, EventArgs e)
         {
-            int num = this.Get_Cell_Number_From_String(((TextBox) sender).Name);
-            if (num < 12)
+            int cell_num = this.Get_Cell_Number_From_String(((TextBox) sender).Name);
+            if (cell_num < 12)
             {
-                this.Cell_Balancers[this.selectedBoard, num].Balance_Time_Changed();
+                this.Cell_Balancers[this.selectedBoard, cell_num].Balance_Time_Changed();
             }
         }
         
@@ -378,16 +378,16 @@ namespace TellaLix.DemoBoards.DC2100A
         /// </summary>
         private void Balance_Control_Timed_StartStop_Button_Click(object sender, EventArgs e)
         {
-            int num = 0;
+            int board_num = 0;
             if (!this.isTimedBalancing)
             {
-                if (!this.Get_SystemOVorUV(ref num))
+                if (!this.Get_SystemOVorUV(ref board_num))
                 {
                     this.startBalancing();
                 }
                 else if (!My.MyProject.Forms.OVorUVPopup.Visible)
                 {
-                    My.MyProject.Forms.OVorUVPopup.Set_Text("Balancing", this.Get_OVUV_Condition_String(num), num, false);
+                    My.MyProject.Forms.OVorUVPopup.Set_Text("Balancing", this.Get_OVUV_Condition_String(board_num), board_num, false);
                     My.MyProject.Forms.OVorUVPopup.Show();
                 }
             }
@@ -576,14 +576,14 @@ namespace TellaLix.DemoBoards.DC2100A
         this.cellpic11,
         this.cellpic12
       };
-            int num1 = 1;
+            int mask = 1;
             for (int index = 0; index <= 11; index++)
             {
                 if (!this.cellPresent[this.selectedBoard, index])
                     pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.battery_off;
-                else if ((num1 & this.UV_Flags[this.selectedBoard]) == num1)
+                else if ((mask & this.UV_Flags[this.selectedBoard]) == mask)
                     pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batteryreddown;
-                else if ((num1 & this.OV_Flags[this.selectedBoard]) == num1)
+                else if ((mask & this.OV_Flags[this.selectedBoard]) == mask)
                     pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batteryredup;
                 else if (this.Cell_Balancers[this.selectedBoard, index].Get_Combined_Balance_Action() == Cell_Balancer.Balance_Action.Discharge)
                     pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batterybluedownlight;
@@ -592,7 +592,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 else
                     pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batterygreen;
                 // Moves the mask on to the next cell's bit.
-                num1 <<= 1;
+                mask <<= 1;
             }
         }
         
@@ -652,10 +652,10 @@ namespace TellaLix.DemoBoards.DC2100A
             treeNodeArray1[9] = treeNode10;
             treeNodeArray1[10] = treeNode11;
             treeNodeArray1[11] = treeNode12;
-            TreeNode node2_11 = new TreeNode("Board " + this.numBoards.ToString() + " (0x" + this.board_address_table[this.numBoards - 1].ToString("X2") + ")", treeNodeArray1);
-            node2_11.ImageIndex = 0;
-            node2_11.Tag = (object)"Board";
-            this.TreeView1.Nodes.Add(node2_11);
+            TreeNode boardNode = new TreeNode("Board " + this.numBoards.ToString() + " (0x" + this.board_address_table[this.numBoards - 1].ToString("X2") + ")", treeNodeArray1);
+            boardNode.ImageIndex = 0;
+            boardNode.Tag = (object)"Board";
+            this.TreeView1.Nodes.Add(boardNode);
         }
        /// <summary>
        /// Board nodes carry the tag "Board". The cell value 12 means the whole board is selected
@@ -663,53 +663,53 @@ namespace TellaLix.DemoBoards.DC2100A
        /// </summary>
        private void TreeView1_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            int num1;
-            int num2;
+            int board;
+            int cell;
             // A click at an X of AUTO_READ_TIMER_INTERVAL or less keeps the current board and
             // cell.
             if (e.X > AUTO_READ_TIMER_INTERVAL)
             {
                 if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(e.Node.Tag)), "Board", false) == 0)
                 {
-                    num1 = e.Node.Index;
-                    num2 = 12;
+                    board = e.Node.Index;
+                    cell = 12;
                 }
                 else
                 {
-                    num1 = e.Node.Parent.Index;
+                    board = e.Node.Parent.Index;
                     // Children are listed from C12 down, so node index 0 maps to cell 11 and node
                     // index 11 maps to cell 0.
-                    num2 = checked(12 - e.Node.Index - 1);
+                    cell = checked(12 - e.Node.Index - 1);
                 }
             }
             else
             {
-                num1 = this.selectedBoard;
-                num2 = this.selectedCell;
+                board = this.selectedBoard;
+                cell = this.selectedCell;
             }
             // Before leaving the board, settings that were changed but not written can be written
             // to it. This must happen while selectedBoard still points at the old board.
-            if (num1 != this.selectedBoard)
+            if (board != this.selectedBoard)
             {
-                bool flag = false;
+                bool unwritten = false;
                 for (int index = 0; index <= 1; index++)
                 {
                     if (!this.LTC3300s[this.selectedBoard, index].Is_Write_Command_Set())
-                        flag = true;
+                        unwritten = true;
                 }
                 if (this.Balance_Control_Timed_CheckBox.Checked)
                 {
                     for (int index = 0; index <= 11; index++)
                     {
                         if (!this.Cell_Balancers[this.selectedBoard, index].Is_Balance_Time_Set())
-                            flag = true;
+                            unwritten = true;
                     }
-                    if (flag && this.popup_board_changed_message("Timed Balance Settings"))
+                    if (unwritten && this.popup_board_changed_message("Timed Balance Settings"))
                     {
                         this.Timed_Balance_Write();
                     }
                 }
-                else if (flag && this.popup_board_changed_message("Manual Balance Settings"))
+                else if (unwritten && this.popup_board_changed_message("Manual Balance Settings"))
                 {
                     this.txtBulkDataWrite.Text = this.LTC3300_Raw_Write(LTC3300.Command.Write_Balance);
                     this.writeReadManager();
@@ -724,12 +724,12 @@ namespace TellaLix.DemoBoards.DC2100A
                         My.MyProject.Forms.DataInputPopup.Cal_Data_Currents_Write();
                 }
                 // selectedBoard changes only after the old board's pending data has been handled.
-                this.selectedBoard = num1;
+                this.selectedBoard = board;
                 this.GUI_Refresh_Selected_Board();
             }
-            if (num2 != this.selectedCell)
+            if (cell != this.selectedCell)
             {
-                this.selectedCell = num2;
+                this.selectedCell = cell;
                 this.selectedIC = this.Get_IC_From_Cell_Number(this.selectedCell);
             }
             if (e.Button == MouseButtons.Right && Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(e.Node.Tag)), "Board", false) == 0)
@@ -742,16 +742,16 @@ namespace TellaLix.DemoBoards.DC2100A
                 }
                 this.Cell_Present_Context_Menu_Strip.Show(this.TreeView1, 105, e.Location.Y - 17);
             }
-            for (int index1 = 0; index1 < this.numBoards; index1++)
+            for (int board_idx = 0; board_idx < this.numBoards; board_idx++)
             {
-                for (int index2 = 0; index2 <= 11; index2++)
+                for (int cell_idx = 0; cell_idx <= 11; cell_idx++)
                 {
                     // Grid rows run upside down from cell indices: row 0 is cell 12. A whole-board
                     // selection (cell 12) marks all twelve cells of that board's column.
-                    if (this.selectedBoard == index1 && (index2 == this.selectedCell | this.selectedCell == 12))
-                        this.CellGrid.Rows[checked(11 - index2)].Cells[index1].Selected = true;
+                    if (this.selectedBoard == board_idx && (cell_idx == this.selectedCell | this.selectedCell == 12))
+                        this.CellGrid.Rows[checked(11 - cell_idx)].Cells[board_idx].Selected = true;
                     else
-                        this.CellGrid.Rows[checked(11 - index2)].Cells[index1].Selected = false;
+                        this.CellGrid.Rows[checked(11 - cell_idx)].Cells[board_idx].Selected = false;
                 }
             }
         }
