@@ -580,17 +580,17 @@ namespace TellaLix.DemoBoards.DC2100A
             for (int index = 0; index <= 11; index++)
             {
                 if (!this.cellPresent[this.selectedBoard, index])
-                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.battery_off;
+                    pictureBoxArray[index].Image = My.Resources.Resources.battery_off;
                 else if ((mask & this.UV_Flags[this.selectedBoard]) == mask)
-                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batteryreddown;
+                    pictureBoxArray[index].Image = My.Resources.Resources.batteryreddown;
                 else if ((mask & this.OV_Flags[this.selectedBoard]) == mask)
-                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batteryredup;
+                    pictureBoxArray[index].Image = My.Resources.Resources.batteryredup;
                 else if (this.Cell_Balancers[this.selectedBoard, index].Get_Combined_Balance_Action() == Cell_Balancer.Balance_Action.Discharge)
-                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batterybluedownlight;
+                    pictureBoxArray[index].Image = My.Resources.Resources.batterybluedownlight;
                 else if (this.Cell_Balancers[this.selectedBoard, index].Get_Combined_Balance_Action() == Cell_Balancer.Balance_Action.Charge)
-                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batteryblueup;
+                    pictureBoxArray[index].Image = My.Resources.Resources.batteryblueup;
                 else
-                    pictureBoxArray[index].Image = (System.Drawing.Image)TellaLix.DemoBoards.DC2100A.My.Resources.Resources.batterygreen;
+                    pictureBoxArray[index].Image = My.Resources.Resources.batterygreen;
                 // Moves the mask on to the next cell's bit.
                 mask <<= 1;
             }
