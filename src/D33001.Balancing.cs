@@ -110,7 +110,7 @@ namespace TellaLix.DemoBoards.DC2100A
                     // The time is sent in quarter units. For example, 2.5 gives 10, which is
                     // "000A". Math.Round rounds halves to even, so 0.125 gives 0 and 0.375 gives
                     // 2. The checked cast throws OverflowException on times too large for an int.
-                    int entry = checked ((int) Math.Round( (double) ((float) (time / 0.25f))));
+                    int entry = checked ((int) Math.Round(time / 0.25f));
                     if (time != 0f && action == Cell_Balancer.Balance_Action.Discharge) {
                         // Bit 15 marks discharge. A 2.5 discharge is sent as 0x800A. A zero time
                         // never gets this bit, whatever the action. Times of 0x8000 quarters or
@@ -354,7 +354,7 @@ namespace TellaLix.DemoBoards.DC2100A
             // the box does.
             if (e.KeyChar == Convert.ToChar(13))
             {
-                this.Balance_Timer_TextBox_LostFocus(RuntimeHelpers.GetObjectValue(sender), e);
+                this.Balance_Timer_TextBox_LostFocus(sender, e);
                 this.NoteLabel.Focus();
             }
         }
@@ -503,7 +503,7 @@ namespace TellaLix.DemoBoards.DC2100A
         /// </summary>
         public float[] vReadoutToDecimal(string vreadout)
         {
-            float[] numArray = new float[checked (12 * this.numBoards + 1)];
+            float[] numArray = new float[12 * this.numBoards + 1];
             for (int index = 0; index <= 11; ++index)
                 numArray[index] = (float)((int.Parse(vreadout.Substring(index * 4 + 2, 2), System.Globalization.NumberStyles.AllowHexSpecifier) << 8) + int.Parse(vreadout.Substring(index * 4, 2), System.Globalization.NumberStyles.AllowHexSpecifier)) / 10000f;
             return numArray;
@@ -530,7 +530,7 @@ namespace TellaLix.DemoBoards.DC2100A
             {
                 if ((OV_Flags[board_num] != 0) | (UV_Flags[board_num] != 0))
                     return true;
-                checked { ++board_num; }
+                ++board_num;
             }
             return false;
         }
@@ -654,7 +654,7 @@ namespace TellaLix.DemoBoards.DC2100A
             treeNodeArray1[11] = treeNode12;
             TreeNode boardNode = new TreeNode("Board " + this.numBoards.ToString() + " (0x" + this.board_address_table[this.numBoards - 1].ToString("X2") + ")", treeNodeArray1);
             boardNode.ImageIndex = 0;
-            boardNode.Tag = (object)"Board";
+            boardNode.Tag = "Board";
             this.TreeView1.Nodes.Add(boardNode);
         }
        /// <summary>
@@ -669,7 +669,7 @@ namespace TellaLix.DemoBoards.DC2100A
             // cell.
             if (e.X > AUTO_READ_TIMER_INTERVAL)
             {
-                if (Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(e.Node.Tag)), "Board", false) == 0)
+                if (Operators.CompareString(Conversions.ToString(e.Node.Tag), "Board", false) == 0)
                 {
                     board = e.Node.Index;
                     cell = 12;
@@ -679,7 +679,7 @@ namespace TellaLix.DemoBoards.DC2100A
                     board = e.Node.Parent.Index;
                     // Children are listed from C12 down, so node index 0 maps to cell 11 and node
                     // index 11 maps to cell 0.
-                    cell = checked(12 - e.Node.Index - 1);
+                    cell = 12 - e.Node.Index - 1;
                 }
             }
             else
@@ -732,7 +732,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 this.selectedCell = cell;
                 this.selectedIC = this.Get_IC_From_Cell_Number(this.selectedCell);
             }
-            if (e.Button == MouseButtons.Right && Operators.CompareString(Conversions.ToString(RuntimeHelpers.GetObjectValue(e.Node.Tag)), "Board", false) == 0)
+            if (e.Button == MouseButtons.Right && Operators.CompareString(Conversions.ToString(e.Node.Tag), "Board", false) == 0)
             {
                 // Menu items 0 to 8 get the labels "4Cell Configuration" to "12Cell
                 // Configuration".
@@ -749,9 +749,9 @@ namespace TellaLix.DemoBoards.DC2100A
                     // Grid rows run upside down from cell indices: row 0 is cell 12. A whole-board
                     // selection (cell 12) marks all twelve cells of that board's column.
                     if (this.selectedBoard == board_idx && (cell_idx == this.selectedCell | this.selectedCell == 12))
-                        this.CellGrid.Rows[checked(11 - cell_idx)].Cells[board_idx].Selected = true;
+                        this.CellGrid.Rows[11 - cell_idx].Cells[board_idx].Selected = true;
                     else
-                        this.CellGrid.Rows[checked(11 - cell_idx)].Cells[board_idx].Selected = false;
+                        this.CellGrid.Rows[11 - cell_idx].Cells[board_idx].Selected = false;
                 }
             }
         }
