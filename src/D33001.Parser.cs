@@ -869,7 +869,7 @@ namespace TellaLix
 							else
 							{
 								j = 1;
-								int ic = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
+								int count = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
 								i = i + j;
 								j = 2;
 								int reg = int.Parse(buffer.Substring(i, j), System.Globalization.NumberStyles.AllowHexSpecifier);
@@ -881,14 +881,14 @@ namespace TellaLix
 								}
 								else
 								{
-									// The "k" reply grows with the IC count, so the expected
+									// The "k" reply grows with the count digit, so the expected
 									// length is extended here. When the buffer is shorter than
 									// that, complete stays false and nothing is parsed yet.
-									length = length + ((ic - 1) * 2);
+									length = length + ((count - 1) * 2);
 									// m is the number of 4-hex-digit register words that follow.
-									// Integer division makes ic 3 give m 1 and ic 5 give m 2. registers
+									// Integer division makes count 3 give m 1 and count 5 give m 2. registers
 									// holds only two entries, so m must stay at 2 or below.
-									m = (ic - 1) / 2;
+									m = (count - 1) / 2;
 									if (buffer.Length < length) complete = false;
 									else
 									{
