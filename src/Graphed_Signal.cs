@@ -49,7 +49,7 @@ namespace TellaLix.DemoBoards.DC2100A
 
         public Graphed_Signal(int num_datapoints, System.Windows.Forms.DataVisualization.Charting.Chart graph)
         {
-            data = new Data_Point[num_datapoints - 1 + 1];
+            data = new Data_Point[num_datapoints];
             this.graph = graph;
             Reset();
         }
@@ -72,7 +72,7 @@ namespace TellaLix.DemoBoards.DC2100A
             secondary_y_axis = false;
             name = "";
 
-            for (int n = 0, loopTo = data.Length - 1; n <= loopTo; n++)
+            for (int n = 0; n < data.Length; n++)
                 data[n].valid = false;
         }
 
@@ -182,7 +182,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 graph.Series[i].Points.Clear();
 
                 int n = first_datapoint;
-                for (int num = 0, loopTo = num_datapoints - 1; num <= loopTo; num++)
+                for (int num = 0; num < num_datapoints; num++)
                 {
                     if (data[n].valid)
                     {
@@ -240,8 +240,8 @@ namespace TellaLix.DemoBoards.DC2100A
         {
             this.graph = graph;
             this.num_signals = num_signals;
-            Graphed_Signals = new Graphed_Signal[num_signals - 1 + 1];
-            for (int n = 0, loopTo = num_signals - 1; n <= loopTo; n++)
+            Graphed_Signals = new Graphed_Signal[num_signals];
+            for (int n = 0; n < num_signals; n++)
                 Graphed_Signals[n] = new Graphed_Signal(MAX_DATAPOINTS, graph);
 
             Reset();
@@ -257,13 +257,13 @@ namespace TellaLix.DemoBoards.DC2100A
             data_range_y1.valid = false;
             data_range_y2.valid = false;
 
-            for (int n = 0, loopTo = num_signals - 1; n <= loopTo; n++)
+            for (int n = 0; n < num_signals; n++)
                 Graphed_Signals[n].Reset();
         }
 
         public bool Add_Signal(Graphed_Signal.Signal_Type type, int board_num = 0, int other_num = 0, bool secondary_y_axis = false)
         {
-            for (int n = 0, loopTo = num_signals - 1; n <= loopTo; n++)
+            for (int n = 0; n < num_signals; n++)
             {
                 if ((Graphed_Signals[n].type == Graphed_Signal.Signal_Type.Unassigned))
                 {
@@ -289,7 +289,7 @@ namespace TellaLix.DemoBoards.DC2100A
 
         public bool Remove_Signal(Graphed_Signal.Signal_Type type, int board_num = 0, int other_num = 0)
         {
-            for (int n = 0, loopTo = num_signals - 1; n <= loopTo; n++)
+            for (int n = 0; n < num_signals; n++)
             {
                 // Only the first slot that matches is removed, and false means no slot matched.
                 if (Graphed_Signals[n].type == type & Graphed_Signals[n].board_num == board_num & Graphed_Signals[n].other_num == other_num)
@@ -331,7 +331,7 @@ namespace TellaLix.DemoBoards.DC2100A
             {
                 // check every voltage and temp signal to see which started first
                 float time_start = My.MyProject.Forms.D33001.voltage_timestamp[0].time;
-                for (int board_num = 0, loopTo = My.MyProject.Forms.D33001.numBoards - 1; board_num <= loopTo; board_num++)
+                for (int board_num = 0; board_num < My.MyProject.Forms.D33001.numBoards; board_num++)
                 {
                     time_start = Math.Min(time_start, My.MyProject.Forms.D33001.voltage_timestamp[board_num].time);
                     time_start = Math.Min(time_start, My.MyProject.Forms.D33001.temperature_timestamp[board_num].time);
@@ -345,7 +345,7 @@ namespace TellaLix.DemoBoards.DC2100A
             float time = 0f;
             float value = 0f;
             bool at_least_one_added = false;
-            for (int n = 0, loopTo1 = num_signals - 1; n <= loopTo1; n++)
+            for (int n = 0; n < num_signals; n++)
             {
                 if (!(Graphed_Signals[n].type == Graphed_Signal.Signal_Type.Unassigned))
                 {
@@ -483,7 +483,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 var data_range_2 = default(Graphed_Signal.Data_Range);
                 data_range_1.valid = false;
                 data_range_2.valid = false;
-                for (int i = 0, loopTo = num_signals - 1; i <= loopTo; i++)
+                for (int i = 0; i < num_signals; i++)
                 {
                     if (!(Graphed_Signals[i].type == Graphed_Signal.Signal_Type.Unassigned))
                     {
@@ -523,7 +523,7 @@ namespace TellaLix.DemoBoards.DC2100A
 
                 // output series name header
                 string line_str = "";
-                for (int num_sig = 0, loopTo = num_signals - 1; num_sig <= loopTo; num_sig++)
+                for (int num_sig = 0; num_sig < num_signals; num_sig++)
                 {
                     if (!(Graphed_Signals[num_sig].type == Graphed_Signal.Signal_Type.Unassigned))
                     {
@@ -536,7 +536,7 @@ namespace TellaLix.DemoBoards.DC2100A
 
                 // output time/voltage header
                 line_str = "";
-                for (int num_sig = 0, loopTo1 = num_signals - 1; num_sig <= loopTo1; num_sig++)
+                for (int num_sig = 0; num_sig < num_signals; num_sig++)
                 {
                     if (!(Graphed_Signals[num_sig].type == Graphed_Signal.Signal_Type.Unassigned))
                         line_str += "time,value,";
@@ -546,10 +546,10 @@ namespace TellaLix.DemoBoards.DC2100A
 
                 // output data
                 int n = first_datapoint;
-                for (int num_dp = 0, loopTo2 = Math.Min(num_datapoints, MAX_DATAPOINTS) - 1; num_dp <= loopTo2; num_dp++)
+                for (int num_dp = 0; num_dp < Math.Min(num_datapoints, MAX_DATAPOINTS); num_dp++)
                 {
                     line_str = "";
-                    for (int num_sig = 0, loopTo3 = num_signals - 1; num_sig <= loopTo3; num_sig++)
+                    for (int num_sig = 0; num_sig < num_signals; num_sig++)
                     {
                         if (!(Graphed_Signals[num_sig].type == Graphed_Signal.Signal_Type.Unassigned))
                         {
@@ -586,7 +586,7 @@ namespace TellaLix.DemoBoards.DC2100A
         public int Get_Num_Unassigned()
         {
             int num_unassigned = 0;
-            for (int n = 0, loopTo = num_signals - 1; n <= loopTo; n++)
+            for (int n = 0; n < num_signals; n++)
             {
                 if (Graphed_Signals[n].type == Graphed_Signal.Signal_Type.Unassigned)
                     num_unassigned += 1;
