@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
 
 namespace TellaLix.DemoBoards.DC2100A
 {
@@ -22,7 +23,7 @@ namespace TellaLix.DemoBoards.DC2100A
             Sum, Ave, Max_Cell, Min_Cell, Max_Temp, Min_Temp, Num_SubTypes
         }
 
-        System.Windows.Forms.DataVisualization.Charting.Chart graph;
+        Chart graph;
 
         public Data_Point[] data;       //array of voltage/time data pairs used for storing this signals data until it is plotted
         public struct Data_Point
@@ -47,7 +48,7 @@ namespace TellaLix.DemoBoards.DC2100A
         public bool secondary_y_axis;
         public string name;
 
-        public Graphed_Signal(int num_datapoints, System.Windows.Forms.DataVisualization.Charting.Chart graph)
+        public Graphed_Signal(int num_datapoints, Chart graph)
         {
             data = new Data_Point[num_datapoints];
             this.graph = graph;
@@ -150,20 +151,20 @@ namespace TellaLix.DemoBoards.DC2100A
             // The chart addresses this series by name, so two signals started with the same
             // arguments would give a duplicate name.
             graph.Series.Add(name);
-            graph.Series[name].ChartType = System.Windows.Forms.DataVisualization.Charting.SeriesChartType.Line;
+            graph.Series[name].ChartType = SeriesChartType.Line;
             graph.Series[name].BorderWidth = 2;
             if (!this.secondary_y_axis)
-                graph.Series[name].YAxisType = System.Windows.Forms.DataVisualization.Charting.AxisType.Primary;
+                graph.Series[name].YAxisType = AxisType.Primary;
             else
             {
-                graph.Series[name].YAxisType = System.Windows.Forms.DataVisualization.Charting.AxisType.Secondary;
-                graph.Series[name].BorderDashStyle = System.Windows.Forms.DataVisualization.Charting.ChartDashStyle.Dash;
+                graph.Series[name].YAxisType = AxisType.Secondary;
+                graph.Series[name].BorderDashStyle = ChartDashStyle.Dash;
 
                 // Setting up the secondary axis changes the shared ChartAreas[0] for every series
                 // on this chart.
                 graph.ChartAreas[0].AxisY2.LineColor = Color.Transparent;
                 graph.ChartAreas[0].AxisY2.MajorGrid.Enabled = false;
-                graph.ChartAreas[0].AxisY2.Enabled = System.Windows.Forms.DataVisualization.Charting.AxisEnabled.True;
+                graph.ChartAreas[0].AxisY2.Enabled = AxisEnabled.True;
                 graph.ChartAreas[0].AxisY2.Title = "(°C or Volts)";
             }
         }
@@ -221,7 +222,7 @@ namespace TellaLix.DemoBoards.DC2100A
 
     public class Graphed_Signal_Group
     {
-        System.Windows.Forms.DataVisualization.Charting.Chart graph;
+        Chart graph;
         public Graphed_Signal[] Graphed_Signals; //each entry is associated with a single plotted signal
         public const int MAX_DATAPOINTS = 10000;    //size of the array of voltage/time data pairs for each cell unit
         public int num_signals;                 //stores how many signals the attached chart is displaying
@@ -236,7 +237,7 @@ namespace TellaLix.DemoBoards.DC2100A
         /// Creates num_signals unassigned slots, each with its own MAX_DATAPOINTS ring, and all
         /// drawing on the same chart.
         /// </summary>
-        public Graphed_Signal_Group(int num_signals, System.Windows.Forms.DataVisualization.Charting.Chart graph)
+        public Graphed_Signal_Group(int num_signals, Chart graph)
         {
             this.graph = graph;
             this.num_signals = num_signals;
