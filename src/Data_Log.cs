@@ -195,7 +195,7 @@ public class Data_Log
 					string text = time + ",";
 					// Raw voltages are scaled by 0.0001, so a reading of 36000 is written as
 					// 3.6000 V.
-					float voltage = MyProject.Forms.D33001.Voltages[board, cell] * 0.0001f;
+					float voltage = MyProject.Forms.D33001.Voltages[board, cell] * D33001.VOLTAGE_RESOLUTION;
 					streamWriter.Write(text + voltage.ToString(VOLTAGE_FORMAT) + ",");
 				}
 			}

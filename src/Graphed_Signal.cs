@@ -362,22 +362,22 @@ namespace TellaLix.DemoBoards.DC2100A
                                     time = My.MyProject.Forms.D33001.voltage_timestamp[Graphed_Signals[n].board_num].time - timestamp_start;
                                     // Voltage readings are scaled by 0.0001 to volts, so a raw
                                     // 36000 plots as 3.6. Temperatures are plotted unscaled.
-                                    value = My.MyProject.Forms.D33001.Stack_Summary_Data.Volt_Sum * 0.0001f;
+                                    value = My.MyProject.Forms.D33001.Stack_Summary_Data.Volt_Sum * D33001.VOLTAGE_RESOLUTION;
                                 }
                                 else if (Graphed_Signals[n].other_num == 1)
                                 {
                                     time = My.MyProject.Forms.D33001.voltage_timestamp[Graphed_Signals[n].board_num].time - timestamp_start;
-                                    value = My.MyProject.Forms.D33001.Stack_Summary_Data.Volt_Average * 0.0001f;
+                                    value = My.MyProject.Forms.D33001.Stack_Summary_Data.Volt_Average * D33001.VOLTAGE_RESOLUTION;
                                 }
                                 else if (Graphed_Signals[n].other_num == 2)
                                 {
                                     time = My.MyProject.Forms.D33001.voltage_timestamp[Graphed_Signals[n].board_num].time - timestamp_start;
-                                    value = My.MyProject.Forms.D33001.Stack_Summary_Data.Volt_Max * 0.0001f;
+                                    value = My.MyProject.Forms.D33001.Stack_Summary_Data.Volt_Max * D33001.VOLTAGE_RESOLUTION;
                                 }
                                 else if (Graphed_Signals[n].other_num == 3)
                                 {
                                     time = My.MyProject.Forms.D33001.voltage_timestamp[Graphed_Signals[n].board_num].time - timestamp_start;
-                                    value = My.MyProject.Forms.D33001.Stack_Summary_Data.Volt_Min * 0.0001f;
+                                    value = My.MyProject.Forms.D33001.Stack_Summary_Data.Volt_Min * D33001.VOLTAGE_RESOLUTION;
                                 }
                                 else if (Graphed_Signals[n].other_num == 4)
                                 {
@@ -398,22 +398,22 @@ namespace TellaLix.DemoBoards.DC2100A
                                 if (Graphed_Signals[n].other_num == 0)
                                 {
                                     time = My.MyProject.Forms.D33001.voltage_timestamp[Graphed_Signals[n].board_num].time - timestamp_start;
-                                    value = My.MyProject.Forms.D33001.Board_Summary_Data[Graphed_Signals[n].board_num].Volt_Sum * 0.0001f;
+                                    value = My.MyProject.Forms.D33001.Board_Summary_Data[Graphed_Signals[n].board_num].Volt_Sum * D33001.VOLTAGE_RESOLUTION;
                                 }
                                 else if (Graphed_Signals[n].other_num == 1)
                                 {
                                     time = My.MyProject.Forms.D33001.voltage_timestamp[Graphed_Signals[n].board_num].time - timestamp_start;
-                                    value = My.MyProject.Forms.D33001.Board_Summary_Data[Graphed_Signals[n].board_num].Volt_Average * 0.0001f;
+                                    value = My.MyProject.Forms.D33001.Board_Summary_Data[Graphed_Signals[n].board_num].Volt_Average * D33001.VOLTAGE_RESOLUTION;
                                 }
                                 else if (Graphed_Signals[n].other_num == 2)
                                 {
                                     time = My.MyProject.Forms.D33001.voltage_timestamp[Graphed_Signals[n].board_num].time - timestamp_start;
-                                    value = My.MyProject.Forms.D33001.Board_Summary_Data[Graphed_Signals[n].board_num].Volt_Max * 0.0001f;
+                                    value = My.MyProject.Forms.D33001.Board_Summary_Data[Graphed_Signals[n].board_num].Volt_Max * D33001.VOLTAGE_RESOLUTION;
                                 }
                                 else if (Graphed_Signals[n].other_num == 3)
                                 {
                                     time = My.MyProject.Forms.D33001.voltage_timestamp[Graphed_Signals[n].board_num].time - timestamp_start;
-                                    value = My.MyProject.Forms.D33001.Board_Summary_Data[Graphed_Signals[n].board_num].Volt_Min * 0.0001f;
+                                    value = My.MyProject.Forms.D33001.Board_Summary_Data[Graphed_Signals[n].board_num].Volt_Min * D33001.VOLTAGE_RESOLUTION;
                                 }
                                 else if (Graphed_Signals[n].other_num == 4)
                                 {
@@ -432,7 +432,7 @@ namespace TellaLix.DemoBoards.DC2100A
                         case Graphed_Signal.Signal_Type.Cell_Voltage:
                             {
                                 time = My.MyProject.Forms.D33001.voltage_timestamp[Graphed_Signals[n].board_num].time - timestamp_start;
-                                value = My.MyProject.Forms.D33001.Voltages[Graphed_Signals[n].board_num, Graphed_Signals[n].other_num] * 0.0001f;
+                                value = My.MyProject.Forms.D33001.Voltages[Graphed_Signals[n].board_num, Graphed_Signals[n].other_num] * D33001.VOLTAGE_RESOLUTION;
                                 break;
                             }
 
