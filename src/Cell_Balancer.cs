@@ -304,11 +304,8 @@ public class Cell_Balancer
 		}
 		catch (Exception ex)
 		{
-			ProjectData.SetProjectError(ex);
-			Exception ex2 = ex;
-			MyProject.Forms.D33001.Handle_Exception(ex2);
+			MyProject.Forms.D33001.Handle_Exception(ex);
 			single = 0f;
-			ProjectData.ClearProjectError();
 		}
 		balance_timer_text_box.Text = single.ToString("0.00");
 		// A value equal to the stored copy is no change.

@@ -2,7 +2,6 @@ namespace TellaLix.DemoBoards.DC2100A;
 
 using global::System;
 using global::System.IO;
-using global::Microsoft.VisualBasic.CompilerServices;
 using global::TellaLix.DemoBoards.DC2100A.My;
 
 /// <summary>
@@ -167,10 +166,7 @@ public class Data_Log
 		}
 		catch (Exception ex)
 		{
-			ProjectData.SetProjectError(ex);
-			Exception ex2 = ex;
-			MyProject.Forms.D33001.Handle_Exception(ex2);
-			ProjectData.ClearProjectError();
+			MyProject.Forms.D33001.Handle_Exception(ex);
 		}
 	}
 
@@ -216,10 +212,7 @@ public class Data_Log
 		}
 		catch (Exception ex)
 		{
-			ProjectData.SetProjectError(ex);
-			Exception ex2 = ex;
-			MyProject.Forms.D33001.Handle_Exception(ex2);
-			ProjectData.ClearProjectError();
+			MyProject.Forms.D33001.Handle_Exception(ex);
 		}
 	}
 }
