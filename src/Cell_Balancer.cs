@@ -280,36 +280,36 @@ public class Cell_Balancer
 	/// </summary>
 	public void Balance_Time_Changed()
 	{
-		float single;
+		float balance_time;
 		try
 		{
-			single = Conversions.ToSingle(balance_timer_text_box.Text);
-			if (single > 8191.75f)
+			balance_time = Conversions.ToSingle(balance_timer_text_box.Text);
+			if (balance_time > 8191.75f)
 			{
-				single = 8191.75f;
+				balance_time = 8191.75f;
 			}
-			else if (single < 0f)
+			else if (balance_time < 0f)
 			{
-				single = 0f;
+				balance_time = 0f;
 			}
 			// A remainder of exactly 0.125 rounds up.
-			if (single % 0.25f < 0.125f)
+			if (balance_time % 0.25f < 0.125f)
 			{
-				single -= single % 0.25f;
+				balance_time -= balance_time % 0.25f;
 			}
 			else
 			{
-				single = single - single % 0.25f + 0.25f;
+				balance_time = balance_time - balance_time % 0.25f + 0.25f;
 			}
 		}
 		catch (Exception ex)
 		{
 			MyProject.Forms.D33001.Handle_Exception(ex);
-			single = 0f;
+			balance_time = 0f;
 		}
-		balance_timer_text_box.Text = single.ToString("0.00");
+		balance_timer_text_box.Text = balance_time.ToString("0.00");
 		// A value equal to the stored copy is no change.
-		if (balance_time_copy != single)
+		if (balance_time_copy != balance_time)
 		{
 			balance_timer_text_box.BackColor = CHANGED_COLOR;
 		}
