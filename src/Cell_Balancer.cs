@@ -284,22 +284,22 @@ public class Cell_Balancer
 		try
 		{
 			balance_time = Conversions.ToSingle(balance_timer_text_box.Text);
-			if (balance_time > 8191.75f)
+			if (balance_time > BALANCE_TIME_MAX)
 			{
-				balance_time = 8191.75f;
+				balance_time = BALANCE_TIME_MAX;
 			}
 			else if (balance_time < 0f)
 			{
 				balance_time = 0f;
 			}
 			// A remainder of exactly 0.125 rounds up.
-			if (balance_time % 0.25f < 0.125f)
+			if (balance_time % BALANCE_TIME_RESOLUTION < 0.125f)
 			{
-				balance_time -= balance_time % 0.25f;
+				balance_time -= balance_time % BALANCE_TIME_RESOLUTION;
 			}
 			else
 			{
-				balance_time = balance_time - balance_time % 0.25f + 0.25f;
+				balance_time = balance_time - balance_time % BALANCE_TIME_RESOLUTION + BALANCE_TIME_RESOLUTION;
 			}
 		}
 		catch (Exception ex)
@@ -307,7 +307,7 @@ public class Cell_Balancer
 			MyProject.Forms.D33001.Handle_Exception(ex);
 			balance_time = 0f;
 		}
-		balance_timer_text_box.Text = balance_time.ToString("0.00");
+		balance_timer_text_box.Text = balance_time.ToString(BALANCE_TIME_FORMAT);
 		// A value equal to the stored copy is no change.
 		if (balance_time_copy != balance_time)
 		{
@@ -339,7 +339,7 @@ public class Cell_Balancer
 
 	public void Set_Balance_Time(float Timer)
 	{
-		balance_timer_text_box.Text = Timer.ToString("0.00");
+		balance_timer_text_box.Text = Timer.ToString(BALANCE_TIME_FORMAT);
 	}
 
 	public bool Is_Balance_Time_Set()
