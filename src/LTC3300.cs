@@ -95,13 +95,13 @@ public class LTC3300
 
 	public void Init(bool Clear = true, bool Timed = false)
 	{
-		for (int i = 0; i <= 5; i = checked(i + 1))
+		for (int i = 0; i <= 5; i++)
 		{
 			balancer[i].Init(Clear, Timed);
 		}
 		if (Clear)
 		{
-			for (int j = 0; j <= 3; j = checked(j + 1))
+			for (int j = 0; j <= 3; j++)
 			{
 				write_command_crc_text_box[j].Text = "";
 			}
@@ -158,7 +158,7 @@ public class LTC3300
 
 	public bool Is_Write_Command_Set()
 	{
-		for (int i = 0; i <= 5; i = checked(i + 1))
+		for (int i = 0; i <= 5; i++)
 		{
 			if (!balancer[i].Is_Write_Action_Set())
 			{
@@ -176,12 +176,12 @@ public class LTC3300
 	public string Get_Write_Command()
 	{
 		int command = 0;
-		for (int i = 0; i <= 5; i = checked(i + 1))
+		for (int i = 0; i <= 5; i++)
 		{
 			command <<= 2;
-			command = checked(command + (int)Convert_Balance_Action_To_Balance_Command(balancer[i].Get_Write_Action()));
+			command += (int)Convert_Balance_Action_To_Balance_Command(balancer[i].Get_Write_Action());
 		}
-		for (int i = 3; i >= 0; i = checked(i + -1))
+		for (int i = 3; i >= 0; i--)
 		{
 			command <<= 1;
 			// Throws if a CRC box is empty, so Update_Write_Command_GUI must have filled the boxes
@@ -218,7 +218,7 @@ public class LTC3300
 			register >>= 4;
 			// The lowest pair after removing the CRC belongs to cell 5, matching the packing order
 			// of Get_Write_Command.
-			for (int cell = 5; cell >= 0; cell = checked(cell + -1))
+			for (int cell = 5; cell >= 0; cell--)
 			{
 				Balance_Command balance_command = (Balance_Command)(register & 3);
 				balancer[cell].Set_Read_Action(Convert_Balance_Command_To_Balance_Action(balance_command));
@@ -231,7 +231,7 @@ public class LTC3300
 			register >>= 4;
 			// Status layout from bit 4 upward: three unused bits, temperature OK, stack not
 			// over-voltage, cells not over-voltage, then one bit per cell from cell 5 to cell 0.
-			for (int bit = 0; bit <= 2; bit = checked(bit + 1))
+			for (int bit = 0; bit <= 2; bit++)
 			{
 				if ((register & 1) != 0)
 				{
@@ -270,7 +270,7 @@ public class LTC3300
 				cells_not_ov = false;
 			}
 			register >>= 1;
-			for (int cell = 5; cell >= 0; cell = checked(cell + -1))
+			for (int cell = 5; cell >= 0; cell--)
 			{
 				if ((register & 1) != 0)
 				{
@@ -293,21 +293,21 @@ public class LTC3300
 	{
 		if (command == Command.Read_Balance)
 		{
-			for (int i = 0; i <= 5; i = checked(i + 1))
+			for (int i = 0; i <= 5; i++)
 			{
 				// The command variable is reused to hold the 2-bit code; the enum cast carries
 				// only the integer.
 				command = (Command)Convert_Balance_Action_To_Balance_Command(balancer[i].read_balance_action_copy);
 				balancer[i].Update_Read_Action_GUI((int)command);
 			}
-			for (int i = 0; i <= 3; i = checked(i + 1))
+			for (int i = 0; i <= 3; i++)
 			{
 				read_command_crc_text_box[i].Text = (balance_crc >> i & 1).ToString();
 			}
 		}
 		else if (command == Command.Read_Status)
 		{
-			for (int i = 0; i <= 5; i = checked(i + 1))
+			for (int i = 0; i <= 5; i++)
 			{
 				// Passes -1 for true; Update_Status_GUI keeps only bit 0, so it shows 1.
 				balancer[i].Update_Status_GUI(-(balancer[i].read_status_copy ? 1 : 0));
@@ -336,7 +336,7 @@ public class LTC3300
 			{
 				temp_ok_text_box.Text = "0";
 			}
-			for (int i = 0; i <= 2; i = checked(i + 1))
+			for (int i = 0; i <= 2; i++)
 			{
 				if (unused[i])
 				{
@@ -347,7 +347,7 @@ public class LTC3300
 					unused_text_box[i].Text = "0";
 				}
 			}
-			for (int i = 0; i <= 3; i = checked(i + 1))
+			for (int i = 0; i <= 3; i++)
 			{
 				read_status_crc_text_box[i].Text = (status_crc >> i & 1).ToString();
 			}
@@ -360,21 +360,21 @@ public class LTC3300
 
 	public void Update_Write_Command_GUI()
 	{
-		for (int i = 0; i <= 5; i = checked(i + 1))
+		for (int i = 0; i <= 5; i++)
 		{
 			Balance_Command balance_command = Convert_Balance_Action_To_Balance_Command(balancer[i].Get_Write_Action());
 			balancer[i].Update_Write_Action_GUI((int)balance_command);
 		}
 		int command = 0;
-		for (int i = 0; i <= 5; i = checked(i + 1))
+		for (int i = 0; i <= 5; i++)
 		{
 			command <<= 2;
-			command = checked(command + (int)Convert_Balance_Action_To_Balance_Command(balancer[i].Get_Write_Action()));
+			command += (int)Convert_Balance_Action_To_Balance_Command(balancer[i].Get_Write_Action());
 		}
 		// The CRC box array is filled least significant bit first, the order Get_Write_Command
 		// reads it back in.
 		int crc = calculateCRC(command);
-		for (int i = 0; i <= 3; i = checked(i + 1))
+		for (int i = 0; i <= 3; i++)
 		{
 			write_command_crc_text_box[i].Text = (crc >> i & 1).ToString();
 		}
@@ -390,7 +390,7 @@ public class LTC3300
 		int data = balance_command;
 		int polynomial = 2432;
 		remainder = data & 0xF80;
-		for (int i = 1; i <= 12; i = checked(i + 1))
+		for (int i = 1; i <= 12; i++)
 		{
 			if (remainder >= 2048)
 			{
@@ -401,6 +401,6 @@ public class LTC3300
 			remainder |= (data << i) & 0x80;
 		}
 		remainder >>= 8;
-		return checked(15 - remainder) & 0xF;
+		return (15 - remainder) & 0xF;
 	}
 }
