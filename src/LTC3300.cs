@@ -295,10 +295,8 @@ public class LTC3300
 		{
 			for (int i = 0; i <= 5; i++)
 			{
-				// The command variable is reused to hold the 2-bit code; the enum cast carries
-				// only the integer.
-				command = (Command)Convert_Balance_Action_To_Balance_Command(balancer[i].read_balance_action_copy);
-				balancer[i].Update_Read_Action_GUI((int)command);
+				Balance_Command balance_command = Convert_Balance_Action_To_Balance_Command(balancer[i].read_balance_action_copy);
+				balancer[i].Update_Read_Action_GUI((int)balance_command);
 			}
 			for (int i = 0; i <= 3; i++)
 			{
