@@ -39,8 +39,8 @@ public class Data_Log
 	public Data_Log()
 	{
 		filename = filename;
-		interval = 1;
-		length = 30;
+		interval = DEFAULT_INTERVAL;
+		length = DEFAULT_LENGTH;
 		logging = false;
 	}
 
@@ -54,7 +54,7 @@ public class Data_Log
 		this.length = length;
 		// The cast to int is checked, so a ratio beyond int range throws OverflowException.
 		num_datapoints = checked((int)Math.Round((double)length / (double)interval));
-		long size = 100L;
+		long size = HEADER_SIZE;
 		size = checked(size + 240 * MyProject.Forms.D33001.numBoards * num_datapoints);
 		size = checked(size + VOLTAGE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints);
 		size = checked(size + TEMPERATURE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints);
