@@ -38,7 +38,6 @@ public class Data_Log
 
 	public Data_Log()
 	{
-		filename = filename;
 		interval = DEFAULT_INTERVAL;
 		length = DEFAULT_LENGTH;
 		logging = false;
