@@ -54,9 +54,9 @@ public class Data_Log
 		// The cast to int is checked, so a ratio beyond int range throws OverflowException.
 		num_datapoints = checked((int)Math.Round((double)length / (double)interval));
 		long size = HEADER_SIZE;
-		size = checked(size + 240 * MyProject.Forms.D33001.numBoards * num_datapoints);
-		size = checked(size + VOLTAGE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints);
-		size = checked(size + TEMPERATURE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints);
+		size += 240 * MyProject.Forms.D33001.numBoards * num_datapoints;
+		size += VOLTAGE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints;
+		size += TEMPERATURE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints;
 		return size;
 	}
 
@@ -67,8 +67,7 @@ public class Data_Log
 	public void Start()
 	{
 		float start_time = MyProject.Forms.D33001.voltage_timestamp[0].time;
-		int last_board = checked(MyProject.Forms.D33001.numBoards - 1);
-		for (int board = 0; board <= last_board; board = checked(board + 1))
+		for (int board = 0; board < MyProject.Forms.D33001.numBoards; board++)
 		{
 			start_time = Math.Min(start_time, MyProject.Forms.D33001.voltage_timestamp[board].time);
 			start_time = Math.Min(start_time, MyProject.Forms.D33001.temperature_timestamp[board].time);
@@ -109,7 +108,7 @@ public class Data_Log
 			streamWriter.WriteLine("Logging Interval:," + interval_value + "," + unit);
 			// The length is computed from datapoints still remaining, which equals the full length
 			// because Start resets the count first.
-			long log_length = checked((num_datapoints - datapoint_count) * interval);
+			long log_length = (num_datapoints - datapoint_count) * interval;
 			string unit2 = "";
 			int value = checked((int)log_length);
 			MyProject.Forms.D33001.Get_Time_From_Seconds(ref value, ref unit2);
@@ -117,44 +116,40 @@ public class Data_Log
 			streamWriter.WriteLine("Logging Length:," + log_length + "," + unit2);
 			streamWriter.Write("Datapoint,");
 			string text;
-			int last_board = checked(MyProject.Forms.D33001.numBoards - 1);
-			for (int board = 0; board <= last_board; board = checked(board + 1))
+			for (int board = 0; board < MyProject.Forms.D33001.numBoards; board++)
 			{
-				for (int cell = 0; cell <= 11; cell = checked(cell + 1))
+				for (int cell = 0; cell <= 11; cell++)
 				{
-					text = "Board " + checked(board + 1) + "Cell " + checked(cell + 1) + ",";
+					text = "Board " + (board + 1) + "Cell " + (cell + 1) + ",";
 					// Each label is written twice to head both the time column and the value
 					// column of its pair.
 					streamWriter.Write(text);
 					streamWriter.Write(text);
 				}
 			}
-			last_board = checked(MyProject.Forms.D33001.numBoards - 1);
-			for (int board = 0; board <= last_board; board = checked(board + 1))
+			for (int board = 0; board < MyProject.Forms.D33001.numBoards; board++)
 			{
-				for (int sensor = 0; sensor <= 11; sensor = checked(sensor + 1))
+				for (int sensor = 0; sensor <= 11; sensor++)
 				{
-					text = "Board " + checked(board + 1) + "Temp " + checked(sensor + 1) + ",";
+					text = "Board " + (board + 1) + "Temp " + (sensor + 1) + ",";
 					streamWriter.Write(text);
 					streamWriter.Write(text);
 				}
 			}
 			streamWriter.WriteLine("");
 			streamWriter.Write("Number,");
-			last_board = checked(MyProject.Forms.D33001.numBoards - 1);
-			for (int board = 0; board <= last_board; board = checked(board + 1))
+			for (int board = 0; board < MyProject.Forms.D33001.numBoards; board++)
 			{
 				text = "time (s),Voltage (V),";
-				for (int cell = 0; cell <= 11; cell = checked(cell + 1))
+				for (int cell = 0; cell <= 11; cell++)
 				{
 					streamWriter.Write(text);
 				}
 			}
-			last_board = checked(MyProject.Forms.D33001.numBoards - 1);
-			for (int board = 0; board <= last_board; board = checked(board + 1))
+			for (int board = 0; board < MyProject.Forms.D33001.numBoards; board++)
 			{
 				text = "time (s),Temp (°C),";
-				for (int sensor = 0; sensor <= 11; sensor = checked(sensor + 1))
+				for (int sensor = 0; sensor <= 11; sensor++)
 				{
 					streamWriter.Write(text);
 				}
@@ -177,14 +172,13 @@ public class Data_Log
 	{
 		try
 		{
-			MyProject.Forms.D33001.DebugInt = checked(MyProject.Forms.D33001.DebugInt + 1);
+			MyProject.Forms.D33001.DebugInt++;
 			StreamWriter streamWriter = File.AppendText(filename);
-			datapoint_count = checked(datapoint_count + 1);
+			datapoint_count++;
 			streamWriter.Write(datapoint_count + ",");
-			int last_board = checked(MyProject.Forms.D33001.numBoards - 1);
-			for (int board = 0; board <= last_board; board = checked(board + 1))
+			for (int board = 0; board < MyProject.Forms.D33001.numBoards; board++)
 			{
-				for (int cell = 0; cell <= 11; cell = checked(cell + 1))
+				for (int cell = 0; cell <= 11; cell++)
 				{
 					float time = MyProject.Forms.D33001.voltage_timestamp[board].time - timestamp_start;
 					string text = time + ",";
@@ -194,10 +188,9 @@ public class Data_Log
 					streamWriter.Write(text + voltage.ToString(VOLTAGE_FORMAT) + ",");
 				}
 			}
-			last_board = checked(MyProject.Forms.D33001.numBoards - 1);
-			for (int board = 0; board <= last_board; board = checked(board + 1))
+			for (int board = 0; board < MyProject.Forms.D33001.numBoards; board++)
 			{
-				for (int sensor = 0; sensor <= 11; sensor = checked(sensor + 1))
+				for (int sensor = 0; sensor <= 11; sensor++)
 				{
 					float time = MyProject.Forms.D33001.temperature_timestamp[board].time - timestamp_start;
 					string text2 = time + ",";
