@@ -109,11 +109,10 @@ public class Data_Log
 			// The length is computed from datapoints still remaining, which equals the full length
 			// because Start resets the count first.
 			long log_length = (num_datapoints - datapoint_count) * interval;
-			string unit2 = "";
-			int value = checked((int)log_length);
-			MyProject.Forms.D33001.Get_Time_From_Seconds(ref value, ref unit2);
-			log_length = value;
-			streamWriter.WriteLine("Logging Length:," + log_length + "," + unit2);
+			string length_unit = "";
+			int length_value = checked((int)log_length);
+			MyProject.Forms.D33001.Get_Time_From_Seconds(ref length_value, ref length_unit);
+			streamWriter.WriteLine("Logging Length:," + length_value + "," + length_unit);
 			streamWriter.Write("Datapoint,");
 			string text;
 			for (int board = 0; board < MyProject.Forms.D33001.numBoards; board++)
@@ -193,9 +192,9 @@ public class Data_Log
 				for (int sensor = 0; sensor <= 11; sensor++)
 				{
 					float time = MyProject.Forms.D33001.temperature_timestamp[board].time - timestamp_start;
-					string text2 = time + ",";
-					text2 = text2 + MyProject.Forms.D33001.Temperatures[board, sensor].ToString(TEMPERATURE_FORMAT) + ",";
-					streamWriter.Write(text2);
+					string text = time + ",";
+					text = text + MyProject.Forms.D33001.Temperatures[board, sensor].ToString(TEMPERATURE_FORMAT) + ",";
+					streamWriter.Write(text);
 				}
 			}
 			streamWriter.WriteLine("");
