@@ -54,9 +54,9 @@ public class Data_Log
 		// The cast to int is checked, so a ratio beyond int range throws OverflowException.
 		num_datapoints = checked((int)Math.Round((double)length / (double)interval));
 		long size = HEADER_SIZE;
-		size += 240 * MyProject.Forms.D33001.numBoards * num_datapoints;
-		size += VOLTAGE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints;
-		size += TEMPERATURE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints;
+		size = checked(size + 240 * MyProject.Forms.D33001.numBoards * num_datapoints);
+		size = checked(size + VOLTAGE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints);
+		size = checked(size + TEMPERATURE_FORMAT.Length * 12 * MyProject.Forms.D33001.numBoards * num_datapoints);
 		return size;
 	}
 
