@@ -221,17 +221,17 @@ namespace TellaLix.DemoBoards.DC2100A
         public void Open_Calibration_Data_Window()
         {
             int cell;
-            var temp1 = !TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.Visible;
+            var temp1 = !My.MyProject.Forms.DataInputPopup.Visible;
             if (temp1)
             {
-                TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.Location = Location;
+                My.MyProject.Forms.DataInputPopup.Location = Location;
                 // Rows and their headers are added only once; reopening the window reuses the
                 // existing twelve rows.
-                temp1 = TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.DataGrid.Rows.Count < 12;
+                temp1 = My.MyProject.Forms.DataInputPopup.DataGrid.Rows.Count < 12;
                 if (temp1)
                 {
 
-                    TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.DataGrid.Rows.Add(12);
+                    My.MyProject.Forms.DataInputPopup.DataGrid.Rows.Add(12);
 
                     cell = 0;
                     
@@ -239,25 +239,25 @@ namespace TellaLix.DemoBoards.DC2100A
                     {
                         // Header numbering runs in reverse, so the first row is Cell 12 and the
                         // last is Cell 1.
-                        TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.DataGrid.Rows[cell].HeaderCell.Value = "   Cell " + Conversions.ToString(12 - cell);
+                        My.MyProject.Forms.DataInputPopup.DataGrid.Rows[cell].HeaderCell.Value = "   Cell " + Conversions.ToString(12 - cell);
                         cell += 1;
                     }
                     while (cell <= 11);
                 }
                 
-                TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.Show();
+                My.MyProject.Forms.DataInputPopup.Show();
                 GUI_Refresh_Calibration_Data();
             }
             else
             {
-                TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.Select();
+                My.MyProject.Forms.DataInputPopup.Select();
             }
         }
 
         // Fills the calibration window's grid from the selected board's EEPROM data; row 0 is cell 12.
         public void GUI_Refresh_Calibration_Data()
         {
-            DataGridView grid = TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.DataGrid;
+            DataGridView grid = My.MyProject.Forms.DataInputPopup.DataGrid;
             for (int row = 0; row < Math.Min(grid.Rows.Count, 12); row++)
             {
                 grid.Rows[row].Cells[(int)Calibration_Column.Capacity].Value = EEPROM_Data[selectedBoard].Capacity[11 - row].ToString("0.000");
@@ -479,13 +479,13 @@ namespace TellaLix.DemoBoards.DC2100A
             {
                 CapDemo_ComboBox.SelectedItem = "TRUE";
 
-                TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.Cap.HeaderText = "Capacity (F)";
+                My.MyProject.Forms.DataInputPopup.Cap.HeaderText = "Capacity (F)";
             }
             else
             {
                 CapDemo_ComboBox.SelectedItem = "FALSE";
 
-                TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.DataInputPopup.Cap.HeaderText = "Capacity (Ah)";
+                My.MyProject.Forms.DataInputPopup.Cap.HeaderText = "Capacity (Ah)";
             }
             // Read back from the combo box, so it holds the displayed text "TRUE" or "FALSE".
             Mfg_Cap_Demo = CapDemo_ComboBox.Text;
@@ -603,12 +603,12 @@ namespace TellaLix.DemoBoards.DC2100A
             if (numBoards != 0 && Board_ID_Data[selectedBoard].Average_Charge_Current_6Cell != 0 && Board_ID_Data[selectedBoard].Average_Discharge_Current_6Cell != 0)
             {
                 Calibration_Data_Button.Enabled = true;
-                TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.CapBoardPopup.DataBtn.Enabled = true;
+                My.MyProject.Forms.CapBoardPopup.DataBtn.Enabled = true;
             }
             else
             {
                 Calibration_Data_Button.Enabled = false;
-                TellaLix.DemoBoards.DC2100A.My.MyProject.Forms.CapBoardPopup.DataBtn.Enabled = false;
+                My.MyProject.Forms.CapBoardPopup.DataBtn.Enabled = false;
             }
 
         }
