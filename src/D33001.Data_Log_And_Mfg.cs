@@ -221,14 +221,12 @@ namespace TellaLix.DemoBoards.DC2100A
         public void Open_Calibration_Data_Window()
         {
             int cell;
-            var temp1 = !My.MyProject.Forms.DataInputPopup.Visible;
-            if (temp1)
+            if (!My.MyProject.Forms.DataInputPopup.Visible)
             {
                 My.MyProject.Forms.DataInputPopup.Location = Location;
                 // Rows and their headers are added only once; reopening the window reuses the
                 // existing twelve rows.
-                temp1 = My.MyProject.Forms.DataInputPopup.DataGrid.Rows.Count < 12;
-                if (temp1)
+                if (My.MyProject.Forms.DataInputPopup.DataGrid.Rows.Count < 12)
                 {
 
                     My.MyProject.Forms.DataInputPopup.DataGrid.Rows.Add(12);
