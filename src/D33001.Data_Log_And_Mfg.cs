@@ -287,13 +287,9 @@ namespace TellaLix.DemoBoards.DC2100A
                 txtBulkDataWrite.Text = CommandToSend;
                 writeReadManager();
             }
-            catch (Exception exception1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(exception1);
-                Exception ex = exception1;
                 Handle_Exception(ex);
-
-                ProjectData.ClearProjectError();
             }
 
         }
@@ -399,13 +395,9 @@ namespace TellaLix.DemoBoards.DC2100A
 
                 writeReadManager();
             }
-            catch (Exception exception1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(exception1);
-                Exception ex = exception1;
                 Handle_Exception(ex);
-
-                ProjectData.ClearProjectError();
             }
         }
 
@@ -631,26 +623,20 @@ namespace TellaLix.DemoBoards.DC2100A
                     // fall to the one-digit attempt.
                     cell_number = int.Parse(cell_string.Substring(name_index + "Cell".Length, 2));
                 }
-                catch (Exception exception1)
+                catch (Exception)
                 {
-                    ProjectData.SetProjectError(exception1);
                     try
                     {
                         // One-digit fallback for names like "Cell5" where two characters are not
                         // available or not numeric.
                         cell_number = int.Parse(cell_string.Substring(name_index + "Cell".Length, 1));
                     }
-                    catch (Exception exception2)
+                    catch (Exception ex)
                     {   
-                        ProjectData.SetProjectError(exception2);
-                        Exception ex = exception2;
                         Handle_Exception(ex);
 
                         cell_number = 13;
-                        ProjectData.ClearProjectError();
                     }
-
-                    ProjectData.ClearProjectError();
                 }
             }
 

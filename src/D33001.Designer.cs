@@ -1145,8 +1145,6 @@ namespace TellaLix.DemoBoards.DC2100A
 
         public void vMaxBox_LostFocus(object sender, EventArgs e)
         {
-            Exception Err;
-
             if ((vMaxBox.Text ?? "") != (""))
             {
                 try
@@ -1166,8 +1164,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 }
                 catch (Exception ex)
                 {
-                    Err = ex;
-                    Handle_Exception(Err);
+                    Handle_Exception(ex);
                     vMaxBox.Text = vMax.ToString("0.000");
                 }
             }
@@ -1190,8 +1187,6 @@ namespace TellaLix.DemoBoards.DC2100A
 
         public void vMinBox_LostFocus(object sender, EventArgs e)
         {
-            Exception Err;
-
             if ((vMinBox.Text ?? "") != (""))
             {
                 try
@@ -1210,8 +1205,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 }
                 catch (Exception ex)
                 {
-                    Err = ex;
-                    Handle_Exception(Err);
+                    Handle_Exception(ex);
                     vMinBox.Text = vMin.ToString("0.000");
                 }
             }
