@@ -703,21 +703,21 @@ namespace TellaLix.DemoBoards.DC2100A
             // Hours (1.5 rounded to even), so the shown figure is approximate.
             if (value >= SEC_PER_WK)
             {
-                value = (int)Math.Round(value / 604800d);
+                value = (int)Math.Round(value / (double)SEC_PER_WK);
                 units = "Weeks";
             }
             else
             {
                 if (value >= SEC_PER_DAY)
                 {
-                    value = (int)Math.Round(value / 86400d);
+                    value = (int)Math.Round(value / (double)SEC_PER_DAY);
                     units = "Days";
                 }
                 else
                 {
                     if (value >= SEC_PER_HR)
                     {
-                        value = (int)Math.Round(value / 3600d);
+                        value = (int)Math.Round(value / (double)SEC_PER_HR);
                         units = "Hours";
                     }
                     else
