@@ -755,7 +755,7 @@ namespace TellaLix.DemoBoards.DC2100A
             {
                 case 4:
                     {
-                        var argcurrentSelection = new bool[] {
+                        currentSelection = new bool[] {
     false,
     false,
     true,
@@ -769,14 +769,13 @@ namespace TellaLix.DemoBoards.DC2100A
     false,
     false
 };
-                        currentSelection = argcurrentSelection;
                         enable_s = new bool[] { true, false };
                         break;
                     }
 
                 case 5:
                     {
-                        var argcurrentSelection1 = new bool[] {
+                        currentSelection = new bool[] {
     false,
     true,
     true,
@@ -790,14 +789,13 @@ namespace TellaLix.DemoBoards.DC2100A
     false,
     false
 };
-                        currentSelection = argcurrentSelection1;
                         enable_s = new bool[] { true, false };
                         break;
                     }
 
                 case 6:
                     {
-                        var argcurrentSelection2 = new bool[] {
+                        currentSelection = new bool[] {
     true,
     true,
     true,
@@ -811,14 +809,13 @@ namespace TellaLix.DemoBoards.DC2100A
     false,
     false
 };
-                        currentSelection = argcurrentSelection2;
                         enable_s = new bool[] { true, false };
                         break;
                     }
 
                 case 7:
                     {
-                        var argcurrentSelection3 = new bool[] {
+                        currentSelection = new bool[] {
     false,
     false,
     false,
@@ -832,14 +829,13 @@ namespace TellaLix.DemoBoards.DC2100A
     true,
     true
 };
-                        currentSelection = argcurrentSelection3;
                         enable_s = new bool[] { true, true };
                         break;
                     }
 
                 case 8:
                     {
-                        var argcurrentSelection4 = new bool[] {
+                        currentSelection = new bool[] {
     false,
     false,
     true,
@@ -853,14 +849,13 @@ namespace TellaLix.DemoBoards.DC2100A
     true,
     true
 };
-                        currentSelection = argcurrentSelection4;
                         enable_s = new bool[] { true, true };
                         break;
                     }
 
                 case 9:
                     {
-                        var argcurrentSelection5 = new bool[] {
+                        currentSelection = new bool[] {
     false,
     false,
     true,
@@ -874,14 +869,13 @@ namespace TellaLix.DemoBoards.DC2100A
     true,
     true
 };
-                        currentSelection = argcurrentSelection5;
                         enable_s = new bool[] { true, true };
                         break;
                     }
 
                 case 10:
                     {
-                        var argcurrentSelection6 = new bool[] {
+                        currentSelection = new bool[] {
     false,
     true,
     true,
@@ -895,14 +889,13 @@ namespace TellaLix.DemoBoards.DC2100A
     true,
     true
 };
-                        currentSelection = argcurrentSelection6;
                         enable_s = new bool[] { true, true };
                         break;
                     }
 
                 case 11:
                     {
-                        var argcurrentSelection7 = new bool[] {
+                        currentSelection = new bool[] {
     false,
     true,
     true,
@@ -916,14 +909,13 @@ namespace TellaLix.DemoBoards.DC2100A
     true,
     true
 };
-                        currentSelection = argcurrentSelection7;
                         enable_s = new bool[] { true, true };
                         break;
                     }
 
                 case 12:
                     {
-                        var argcurrentSelection8 = new bool[] {
+                        currentSelection = new bool[] {
     true,
     true,
     true,
@@ -937,14 +929,13 @@ namespace TellaLix.DemoBoards.DC2100A
     true,
     true
 };
-                        currentSelection = argcurrentSelection8;
                         enable_s = new bool[] { true, true };
                         break;
                     }
 
                 default:
                     {
-                        var argcurrentSelection9 = new bool[] {
+                        currentSelection = new bool[] {
     true,
     true,
     true,
@@ -958,7 +949,6 @@ namespace TellaLix.DemoBoards.DC2100A
     true,
     true
 };
-                        currentSelection = argcurrentSelection9;
                         enable_s = new bool[] { true, true };
                         break;
                     }
@@ -1228,8 +1218,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 filePath = @"C:\Program Files (x86)\LTC\LTC3300 GUI\";
             else
             {
-                var argmsg = "Data files could not be found, please locate the installation folder.";
-                My.MyProject.Forms.SaveLogPopup.sendErrMsg(argmsg);
+                My.MyProject.Forms.SaveLogPopup.sendErrMsg("Data files could not be found, please locate the installation folder.");
                 folderBrowserDialog1 = new FolderBrowserDialog();
                 if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
                     filePath = folderBrowserDialog1.SelectedPath + @"\";
