@@ -954,11 +954,9 @@ namespace TellaLix.DemoBoards.DC2100A
                     }
             }
 
-            var loopTo = 11;
-            for (int k = 0; k <= loopTo; k++)
+            for (int k = 0; k <= 11; k++)
                 cellPresent[selectedBoard, k] = currentSelection[k];
-            var loopTo1 = 1;
-            for (int k = 0; k <= loopTo1; k++)
+            for (int k = 0; k <= 1; k++)
                 LTC3300s[selectedBoard, k].Enabled = enable_s[k];
 
             Board_Summary_Data[selectedBoard].Num_Cells = index + 1;
@@ -968,7 +966,7 @@ namespace TellaLix.DemoBoards.DC2100A
 
             fullCommand += selectedBoard.ToString("X2");
 
-            for (int k = 11; k >= 0; k += -1)
+            for (int k = 11; k >= 0; k--)
             {
                 shiftNum <<= 1;
                 if (cellPresent[selectedBoard, k])
@@ -990,11 +988,9 @@ namespace TellaLix.DemoBoards.DC2100A
         {
             int j, i;
 
-            var loopTo = numBoards - 1;
-            for (j = 0; j <= loopTo; j++)
+            for (j = 0; j < numBoards; j++)
             {
-                var loopTo1 = 11;
-                for (i = 0; i <= loopTo1; i++)
+                for (i = 0; i <= 11; i++)
                 {
                     if (cellPresent[j, i])
                     {
@@ -1034,8 +1030,7 @@ namespace TellaLix.DemoBoards.DC2100A
             GUI_Refresh_Board_ID_Data();
             GUI_Refresh_Calibration_Data();
 
-            var loopTo = 11;
-            for (int i = 0; i <= loopTo; i++)
+            for (int i = 0; i <= 11; i++)
                 Voltage_TextBoxes[i].Text = "";
             if (!autoReadBox.Checked)
             {
@@ -1044,8 +1039,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 txtBulkDataWrite.Text += "v";
             }
 
-            var loopTo1 = 11;
-            for (int i = 0; i <= loopTo1; i++)
+            for (int i = 0; i <= 11; i++)
                 Temperature_TextBoxes[i].Text = "";
             if (!autoReadBox.Checked)
             {
@@ -1061,8 +1055,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 }
             }
 
-            var loopTo2 = 1;
-            for (int i = 0; i <= loopTo2; i++)
+            for (int i = 0; i <= 1; i++)
                 LTC3300s[selectedBoard, i].Init(false, Balance_Control_Timed_CheckBox.Checked);
 
             txtBulkDataWrite.Text += LTC3300_Raw_Read(LTC3300.Command.Read_Balance) + LTC3300_Raw_Read(LTC3300.Command.Read_Status);
@@ -1072,8 +1065,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 txtBulkDataWrite.Text += "mR" + selectedBoard.ToString("X2");
             }
 
-            var loopTo3 = 1;
-            for (int i = 0; i <= loopTo3; i++)
+            for (int i = 0; i <= 1; i++)
                 LTC3300s[selectedBoard, i].Update_Write_Command_GUI();
 
             Passive_Balancer_Test_IC1_Checkbox.Checked = false;
@@ -1098,7 +1090,7 @@ namespace TellaLix.DemoBoards.DC2100A
             {
                 CellGrid.Rows.Add(12);
 
-                for (int i = 0, loopTo = 11; i <= loopTo; i++)
+                for (int i = 0; i <= 11; i++)
                     CellGrid.Rows[i].HeaderCell.Value = "   Cell " + Conversions.ToString(12 - i);
             }
         }
@@ -1107,11 +1099,9 @@ namespace TellaLix.DemoBoards.DC2100A
         {
             int j, i;
 
-            var loopTo = numBoards - 1;
-            for (j = 0; j <= loopTo; j++)
+            for (j = 0; j < numBoards; j++)
             {
-                var loopTo1 = 11;
-                for (i = 0; i <= loopTo1; i++)
+                for (i = 0; i <= 11; i++)
                 {
                     if (cellPresent[j, i])
                         CellGrid.Rows[11 - i].Cells[j].Style.BackColor = Color.White;
