@@ -1489,8 +1489,8 @@ namespace TellaLix.DemoBoards.DC2100A
                 Data_Log_Length_TextBox.BackColor = Color.White;
                 Data_Log_Length_ComboBox.Enabled = true;
                 Data_Log_Length_ComboBox.BackColor = Color.White;
-                Data_Log_Interval_TextBox.Text = "1";
-                Data_Log_Length_TextBox.Text = "30";
+                Data_Log_Interval_TextBox.Text = Data_Log.DEFAULT_INTERVAL.ToString();
+                Data_Log_Length_TextBox.Text = Data_Log.DEFAULT_LENGTH.ToString();
                 Data_Log_Interval_ComboBox.SelectedIndex = 0;
                 Data_Log_Length_ComboBox.SelectedIndex = 0;
                 Data_Log_Start_Button.Enabled = true;
