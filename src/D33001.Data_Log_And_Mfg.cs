@@ -121,7 +121,7 @@ namespace TellaLix.DemoBoards.DC2100A
             Data_Log_Length_TextBox.Enabled = true;
             Data_Log_Length_ComboBox.Enabled = true;
             Data_Log_Start_Button.Enabled = true;
-            Data_Log_Stop_ComboBox.Enabled = false;
+            Data_Log_Stop_Button.Enabled = false;
             NoteLabel.Visible = true;
             NoteLabel.Text = "Long-Term Data Logging Interrupted.";
         }
@@ -167,7 +167,7 @@ namespace TellaLix.DemoBoards.DC2100A
             Data_Log_Length_TextBox.Enabled = false;
             Data_Log_Length_ComboBox.Enabled = false;
             Data_Log_Start_Button.Enabled = false;
-            Data_Log_Stop_ComboBox.Enabled = true;
+            Data_Log_Stop_Button.Enabled = true;
         }
 
         private void Data_Log_Timer_Tick(object sender, EventArgs e)
@@ -206,7 +206,7 @@ namespace TellaLix.DemoBoards.DC2100A
                 Data_Log_Length_TextBox.Enabled = true;
                 Data_Log_Length_ComboBox.Enabled = true;
                 Data_Log_Start_Button.Enabled = true;
-                Data_Log_Stop_ComboBox.Enabled = false;
+                Data_Log_Stop_Button.Enabled = false;
 
                 NoteLabel.Visible = true;
                 NoteLabel.Text = "Long-Term Data Logging Finished.";

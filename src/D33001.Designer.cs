@@ -265,7 +265,7 @@ namespace TellaLix.DemoBoards.DC2100A
         internal ComboBox Data_Log_Length_ComboBox;
         internal Label Data_Log_Mem_Usage_Label;
         internal Button Data_Log_Start_Button;
-        internal Button Data_Log_Stop_ComboBox;
+        internal Button Data_Log_Stop_Button;
         internal ComboBox ComboBox1;
         internal CheckBox BulkInCheckBox;
         internal TextBox BulkInSizeTextBox;
@@ -627,8 +627,8 @@ namespace TellaLix.DemoBoards.DC2100A
             Data_Log_Length_ComboBox.Items.AddRange(new object[] { "Secs", "Mins", "Hours", "Days", "Weeks" });
             Data_Log_Mem_Usage_Label = Add(new Label(), Board_TabPage, "Data_Log_Mem_Usage_Label", 5, 380, 235, 36, "Projected Memory\r\nUsage: 0.00 MB");
             Data_Log_Start_Button = Add(new Button(), Board_TabPage, "Data_Log_Start_Button", 5, 420, 115, 24, "Start");
-            Data_Log_Stop_ComboBox = Add(new Button(), Board_TabPage, "Data_Log_Stop_ComboBox", 125, 420, 115, 24, "Stop");
-            foreach (Control control in new Control[] { Data_Log_Interval_TextBox, Data_Log_Interval_ComboBox, Data_Log_Length_TextBox, Data_Log_Length_ComboBox, Data_Log_Start_Button, Data_Log_Stop_ComboBox })
+            Data_Log_Stop_Button = Add(new Button(), Board_TabPage, "Data_Log_Stop_Button", 125, 420, 115, 24, "Stop");
+            foreach (Control control in new Control[] { Data_Log_Interval_TextBox, Data_Log_Interval_ComboBox, Data_Log_Length_TextBox, Data_Log_Length_ComboBox, Data_Log_Start_Button, Data_Log_Stop_Button })
                 control.Enabled = false;
             ComboBox1 = Add(new ComboBox(), lower, "ComboBox1", 5, 5, 400, 21);
             ComboBox1.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -720,7 +720,7 @@ namespace TellaLix.DemoBoards.DC2100A
             Data_Log_Interval_ComboBox.SelectedIndexChanged += LTlengthCombo_SelectedIndexChanged;
             Data_Log_Length_ComboBox.SelectedIndexChanged += LTlengthCombo_SelectedIndexChanged;
             Data_Log_Start_Button.Click += longTermStartBtn_Click;
-            Data_Log_Stop_ComboBox.Click += longTermStopBtn_Click;
+            Data_Log_Stop_Button.Click += longTermStopBtn_Click;
             ComboBox1.SelectedIndexChanged += ComboBox1_SelectedIndexChanged;
             CheckBox2.CheckedChanged += CheckBox2_CheckedChanged;
             BulkWriteButton.Click += BulkWriteButton_Click;

@@ -70,7 +70,7 @@ public class DataLogTests
         Assert.Equal(10, File.ReadAllLines(csv).Length);
         Assert.Equal("3", Row(csv, 9)[0]);
         Assert.True(f.Data_Log_Start_Button.Enabled && f.Data_Log_Length_TextBox.Enabled);
-        Assert.False(f.Data_Log_Stop_ComboBox.Enabled);
+        Assert.False(f.Data_Log_Stop_Button.Enabled);
     });
 
     [Fact]
@@ -86,10 +86,10 @@ public class DataLogTests
         Assert.Equal(8, File.ReadAllLines(csv).Length);
         Assert.False(f.Data_Log_Interval_TextBox.Enabled || f.Data_Log_Length_ComboBox.Enabled || f.Data_Log_CheckBox.Enabled);
 
-        f.Data_Log_Stop_ComboBox.PerformClick();
+        f.Data_Log_Stop_Button.PerformClick();
         Assert.Equal("Long-Term Data Logging Interrupted.", f.NoteLabel.Text);
         Assert.True(f.Data_Log_Interval_TextBox.Enabled && f.Data_Log_Length_ComboBox.Enabled && f.Data_Log_CheckBox.Enabled && f.Data_Log_Start_Button.Enabled);
-        Assert.False(f.Data_Log_Stop_ComboBox.Enabled);
+        Assert.False(f.Data_Log_Stop_Button.Enabled);
         rig.Pump(1300);
         Assert.Equal(8, File.ReadAllLines(csv).Length);
     });
