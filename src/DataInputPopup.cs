@@ -157,7 +157,7 @@ internal partial class DataInputPopup : Form
 	// A current as the signed byte the board stores: (current - average) * 256 / average, 2 hex.
 	private static string Current_Trim(object current, float average)
 	{
-		double trim = Math.Round((Conversions.ToSingle(current) - average) * 256 / average);
+		double trim = Math.Round((Conversions.ToSingle(current) - average) * D33001.CURRENT_SCALE_FACTOR / average);
 		return ((int)Math.Max(sbyte.MinValue, Math.Min(sbyte.MaxValue, trim)) & 0xFF).ToString("X2");
 	}
 }
