@@ -6,7 +6,6 @@ namespace TellaLix.DemoBoards.DC2100A
     using System;
     using System.CodeDom.Compiler;
     using System.Drawing;
-    using System.Runtime.CompilerServices;
     using System.Windows.Forms;
 
     internal partial class D33001 : Form

@@ -1,6 +1,5 @@
 using TellaLix.Common.Communication;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System;
 using System.IO;
 using System.Reflection;
